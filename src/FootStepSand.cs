@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class FootStepSand : FootStepEffect {
+
+	// Use this for initialization
+	new void Start () {
+
+		// Emits a one-off burst of 5 to 11 particles; Random.Range with ints excludes the upper
+		// bound.
+		base.GetComponentInChildren<ParticleSystem>().Emit(Random.Range(5,12));
+		base.Invoke("Destroy", 1.5f);
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	}
+}

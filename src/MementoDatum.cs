@@ -1,0 +1,10 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class MementoDatum : Datum {
+    public bool isUnlocked;
+
+    public MementoDatum() {
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class MemoDatum : Datum {
+
+    public MemoDatum() {
+    }
+}

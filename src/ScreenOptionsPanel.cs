@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class ScreenOptionsPanel : RIPGUITabsPanel {
+	public override void Start () {
+		base.Start();
+	}
+}
