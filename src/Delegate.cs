@@ -4,15 +4,7 @@ public delegate void TimmyPowerUp_Complete ();		// last frame of TimmyPowerUp an
 public delegate void TimmyCelebrate_Complete ();	// last frame of TimmyCelebrate animation
 
 public delegate void ScreenDataGridMenu_ItemSelected ( ScreenDataGridMenuItem item );
-public delegate void ScreenDataListMenu_ItemSelected ( ScreenDataListMenuItem item );
 public delegate void ScreenSelectLevel_LevelSelected ( int stageIndex, int levelIndex );
-
-public delegate void DialogueChangeEvent ( int currentDialogueIndex );
-public delegate void DialogueCompleteEvent ( );
-
-public delegate void SceneMapStage_Selected ( SceneMapStage stage );
-public delegate void SceneMapStage_OnRollOver ( SceneMapStage stage );
-public delegate void SceneMapStage_OnRollOut ( SceneMapStage stage );
 
 /// <summary>
 /// Carries no stage index, unlike ScreenSelectLevel_LevelSelected.
