@@ -108,11 +108,10 @@ public class FallingObstacle : Obstacle {
         // start or the loop never runs.
         while (this.obstacleObject.transform.position.y > destination.y) {
             Vector2 position = this.obstacleObject.transform.position;
-            // Speed is a positive number added to y; this branch only moves toward the landing
-            // point when the added step stays above it, so the final step snaps exactly onto
-            // destination.y.
-            if (position.y + speed * Time.deltaTime > destination.y) {
-                position.y += speed * Time.deltaTime;
+            // Speed is a positive number taken from y while the step stays above the landing
+            // point, so the final step snaps exactly onto destination.y.
+            if (position.y - speed * Time.deltaTime > destination.y) {
+                position.y -= speed * Time.deltaTime;
             } else {
                 position.y = destination.y;
             }
