@@ -119,7 +119,11 @@ public class Level2d : Level
 			audioSourceEarthQuake.Stop();
 		}
 
-		player.FaceLeft();
+		// The level manager's first spawn resets the level before its Start has found the player.
+		if (player)
+		{
+			player.FaceLeft();
+		}
 		isStarted = false;
 
 		camera.Shake(Vector3.zero);
@@ -445,9 +449,7 @@ public class Level2d : Level
 			launcher.Recycle();
 
 			fires = new List<GameObject>();
-			// GetUpperBound(1) returns 7, so the loop reads only columns 0 to 6 of each row and
-			// never the eighth column.
-			var len = firePatterns.GetUpperBound(1);
+			var len = firePatterns.GetLength(1);
 			var counter = 0;
 
 			GameObject fire;
@@ -533,7 +535,7 @@ public class Level2d : Level
 			launcher.Recycle();
 
 			bombs = new List<GameObject>();
-			len = bombPatterns.GetUpperBound(1);
+			len = bombPatterns.GetLength(1);
 			counter = 0;
 
 			for (var j = 0; j < len; ++j)
@@ -567,7 +569,7 @@ public class Level2d : Level
 			// Planks hit by bombs are disabled once the impact time has passed. The debris effect
 			// spawns only if a plank was still present, so a plank that is hit twice does not
 			// spawn it twice.
-			len = bombPatterns.GetUpperBound(1);
+			len = bombPatterns.GetLength(1);
 
 			for (var j = 0; j < len; j++)
 			{
