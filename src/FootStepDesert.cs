@@ -11,8 +11,8 @@ public class FootStepDesert : FootStepEffect {
 
     private GameObject obj;
 
-    // Use this for initialization
-    private void Start() {
+    // On every spawn, since the pool reuses recycled effects and Start runs only once.
+    private void OnEnable() {
         GetComponentInChildren<ParticleSystem>().Emit(Random.Range(5, 12));
         // The upper bound is exclusive, so every object can be chosen; an empty list leaves obj
         // null.

@@ -2,8 +2,8 @@ using UnityEngine;
 
 public class FootStepSand : FootStepEffect {
 
-	// Use this for initialization
-	new void Start () {
+	// On every spawn, since the pool reuses recycled effects and Start runs only once.
+	void OnEnable () {
 
 		// Emits a one-off burst of 5 to 11 particles; Random.Range with ints excludes the upper
 		// bound.

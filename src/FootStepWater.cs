@@ -2,8 +2,8 @@ using UnityEngine;
 
 public class FootStepWater : FootStepEffect {
 
-	// Use this for initialization
-	new void Start () {
+	// On every spawn, since the pool reuses recycled effects and Start runs only once.
+	void OnEnable () {
 
 		// Water emits a denser burst, 20 to 39 particles, for the same 1.5 second lifetime.
 		base.GetComponentInChildren<ParticleSystem>().Emit(Random.Range(20, 40));

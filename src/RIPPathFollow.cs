@@ -11,13 +11,18 @@ public class RIPPathFollow : PathFollow {
 
     #region Standard Unity functions
 
+    void Awake()
+    {
+        // Speed is captured before any Reset (the level resets its glider on the first spawn,
+        // which can come before this Start), so Reset can restore it after reaching the end sets
+        // it to 0.
+        initialSpeed = this.Speed;
+    }
+
     protected override void Start()
     {
         base.Start();
 
-        // Speed is captured after base setup so Reset can restore it after reaching the end sets
-        // it to 0.
-        initialSpeed = this.Speed;
         this.Reset();
     }
 

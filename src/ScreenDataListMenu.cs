@@ -41,10 +41,11 @@ public class ScreenDataListMenu : MonoBehaviour {
 	public bool isEnabled = true;
 	
 	/// <summary>
-	/// SelectItem reads data.Count, so data must be set before this runs.
+	/// SelectItem reads data.Count, so data must be set before this runs. It keeps a selection made
+	/// before (the memento panel's jump to the last memento obtained), else selects the first item.
 	/// </summary>
 	private void Start () {
-		SelectItem(0);
+		SelectItem(currentItemIndex);
 	}
 	
 	private void Update () {
