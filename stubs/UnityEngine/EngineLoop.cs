@@ -125,13 +125,14 @@ namespace UnityEngine
             CallKind(target, ScriptInfo.Kind.OnEnable);
         }
 
+        // As in Unity, a behaviour enabled while a pass runs is first called in the next pass; one
+        // disabled during it is not called.
         static void CallAll(ScriptInfo.Kind kind)
         {
-            int count = behaviours.Count;
-            for (int i = 0; i < count && i < behaviours.Count; i++)
+            List<MonoBehaviour> due = behaviours.FindAll(mb => mb.m_Started && mb.m_EnabledState && !mb.m_Destroyed);
+            foreach (MonoBehaviour mb in due)
             {
-                MonoBehaviour mb = behaviours[i];
-                if (!mb.m_Started || !mb.m_EnabledState || mb.m_Destroyed) continue;
+                if (!mb.m_EnabledState || mb.m_Destroyed) continue;
                 MethodInfo m = ScriptInfo.Get(mb.GetType()).methods[(int)kind];
                 if (m != null) Call(mb, m);
             }
