@@ -87,6 +87,7 @@ namespace Example
             {
                 T item = ScriptableObject.CreateInstance<T>();
                 item.id = e.GetProperty("id").GetString();
+                ((UnityEngine.Object)item).name = item.id; // the asset's file name
                 item.name = e.GetProperty("name").GetString();
                 item.description = e.GetProperty("description").GetString();
                 item.icon = Placeholder(item.id + "_icon");

@@ -179,7 +179,7 @@ namespace Example
             {
                 return null;
             }
-            if (t.name == name || Path(t).EndsWith("/" + name))
+            if (t.name == name || ("/" + Path(t)).EndsWith("/" + name))
             {
                 return t.gameObject;
             }
@@ -224,11 +224,23 @@ namespace Example
                 target.SendMessage(method);
                 return;
             }
+            if (method == "StartCoroutine")
+            {
+                // A scene event starting a script's coroutine by name, which SendMessage cannot reach.
+                foreach (MonoBehaviour behaviour in target.GetComponents<MonoBehaviour>())
+                {
+                    if (behaviour.GetType().GetMethod(arg, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) != null)
+                    {
+                        behaviour.StartCoroutine(arg);
+                        return;
+                    }
+                }
+            }
             foreach (MonoBehaviour behaviour in target.GetComponents<MonoBehaviour>())
             {
                 for (Type type = behaviour.GetType(); type != null; type = type.BaseType)
                 {
-                    MethodInfo info = type.GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+                    MethodInfo info = Array.Find(type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly), m => m.Name == method && m.GetParameters().Length == 1);
                     if (info != null && info.GetParameters().Length == 1)
                     {
                         Type parameter = info.GetParameters()[0].ParameterType;

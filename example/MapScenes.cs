@@ -10,6 +10,7 @@ namespace Example
         static void Map(SceneBuilder b, Host host)
         {
             LevelRig rig = Levels.Rig(b, host, typeof(LevelMap), null);
+            MapBackground(b);
             GameObject map = b.Make("SceneMap", (Transform)null);
             SceneMap sceneMap = b.Add<SceneMap>(map);
             sceneMap.stages = new List<SceneMapStage>();

@@ -12,6 +12,8 @@ namespace Example
             GameObject root = b.Make("MainMenu", (Transform)null);
             SceneMainMenu menu = b.Add<SceneMainMenu>(root);
             menu.menuSelector = Menu(b, root, "menuSelector", "Continue", "New Game", "Options", "Exit");
+            // The Exit entry asks first, as the Exit button does.
+            menu.menuSelector.messages = new List<string> { "", "", "", "ShowConfirmExit" };
             GameObject options = b.Make("screenOptions", root);
             menu.screenOptions = b.Add<ScreenOptions>(options);
             ScreenOptionsPanelSettings settings = b.Add<ScreenOptionsPanelSettings>(b.Make("panelSettings", options));
@@ -19,7 +21,18 @@ namespace Example
             settings.fields = new List<GameObject> { Toggle(b, settings.gameObject, "Fullscreen"), Toggle(b, settings.gameObject, "VSync") };
             ScreenOptionsPanelControls controls = b.Add<ScreenOptionsPanelControls>(b.Make("panelControls", options));
             controls.name = "Controls";
+            controls.gamepad = Diagram(b, controls.gameObject, "gamepad");
+            controls.keyboard = Diagram(b, controls.gameObject, "keyboard");
             menu.screenOptions.panels = new List<RIPGUITabsPanel> { settings, controls };
+            // The tab bar: one labelled tab a panel, side by side, outside the panels it names.
+            for (int i = 0; i < menu.screenOptions.panels.Count; i++)
+            {
+                RIPGUITabsPanel panel = menu.screenOptions.panels[i];
+                panel.tab = b.Make("tab" + panel.name, options);
+                panel.tab.transform.localPosition = new Vector3(-3 + 2 * i, 3, 0);
+                panel.tabText = b.Add<TextMesh>(panel.tab);
+                panel.tabText.text = panel.name;
+            }
             menu.popupInfo = Popup(b, root, "popupInfo", "A new story begins. Jump to start.");
             menu.popupInfoReset = Popup(b, root, "popupInfoReset", "Your progress will be reset. Jump to go on, Exit to cancel.");
             menu.popupInfoDataError = Popup(b, root, "popupInfoDataError", "The save data cannot be read.");
@@ -35,6 +48,13 @@ namespace Example
             GameObject popup = b.Make(name, parent);
             b.Add<TextMesh>(b.Make("text", popup)).text = text;
             return popup;
+        }
+
+        static GameObject Diagram(SceneBuilder b, GameObject parent, string name)
+        {
+            GameObject diagram = b.Make(name, parent);
+            b.Add<TextMesh>(diagram).text = name + " diagram";
+            return diagram;
         }
 
         static GameObject Toggle(SceneBuilder b, GameObject parent, string label)

@@ -34,10 +34,10 @@ namespace Example
                     Ending(b);
                     break;
                 case "SceneLift":
-                    b.Make("SceneLift", (Transform)null, typeof(SceneLift));
+                    Lift(b);
                     break;
                 case "ScenePreLevel":
-                    b.Make("PreLevel", (Transform)null);
+                    PreLevel(b);
                     break;
                 default:
                     LevelData level = FindLevel(host, name);
@@ -72,6 +72,12 @@ namespace Example
         public static void Complete(SceneBuilder b, Component component)
         {
             GameObject go = component.gameObject;
+            if (component is Obstacle && ((Obstacle)component).obstacleObject != null && ((Obstacle)component).obstacleObject.obstacle == null)
+            {
+                // Its harmful part belongs to it (else the filler gives that part an obstacle of its own).
+                ((Obstacle)component).obstacleObject.obstacle = (Obstacle)component;
+                Levels.BloodSplat(b, ((Obstacle)component).obstacleObject);
+            }
             if (component is Dialogue)
             {
                 Dialogue dialogue = (Dialogue)component;
@@ -97,7 +103,10 @@ namespace Example
                     list.menuItems = new List<ScreenDataListMenuItem>();
                     for (int i = 0; i < 5; i++)
                     {
-                        list.menuItems.Add(b.Add<ScreenDataListMenuItem>(b.Make("row" + i, go)));
+                        ScreenDataListMenuItem row = b.Add<ScreenDataListMenuItem>(b.Make("row" + i, go));
+                        // The achievements list shows every entry, the locked ones dimmed.
+                        row.isRevealed = go.transform.parent.GetComponent<ScreenDataPanelAchievements>() != null;
+                        list.menuItems.Add(row);
                     }
                 }
             }
@@ -123,11 +132,11 @@ namespace Example
                 {
                     data.panels = new List<RIPGUITabsPanel>
                     {
-                        Panel<ScreenDataPanelStats>(b, go, "Stats"),
-                        Panel<ScreenDataPanelMemento>(b, go, "Mementos"),
-                        Panel<ScreenDataPanelMemo>(b, go, "Memos"),
-                        Panel<ScreenDataPanelObstacles>(b, go, "Obstacles"),
-                        Panel<ScreenDataPanelAchievements>(b, go, "Achievements"),
+                        Panel<ScreenDataPanelStats>(b, go, "Stats", 0),
+                        Panel<ScreenDataPanelMemento>(b, go, "Mementos", 1),
+                        Panel<ScreenDataPanelMemo>(b, go, "Memos", 2),
+                        Panel<ScreenDataPanelObstacles>(b, go, "Obstacles", 3),
+                        Panel<ScreenDataPanelAchievements>(b, go, "Achievements", 4),
                     };
                 }
             }
@@ -186,12 +195,29 @@ namespace Example
                     b.Make("point" + i, go).transform.localPosition = new Vector3(i * 2, i % 2, 0);
                 }
             }
+            else if (component is GrowlMemento)
+            {
+                Levels.GrowlMementoPanels(b, (GrowlMemento)component);
+            }
             else if (component is ScreenPause)
             {
                 MenuSelector menu = ((ScreenPause)component).menu;
                 if (menu.menus.Count == 0)
                 {
                     FillMenu(b, menu, "Resume", "Exit");
+                }
+            }
+            else if (component is RIPGUIGame)
+            {
+                // The HUD's skip note, shown while a skippable cutscene plays.
+                b.Add<TextMesh>(((RIPGUIGame)component).controlNoteSkip).text = "Select: skip";
+            }
+            else if (component is FootStepDesert && ((FootStepDesert)component).objects.Count == 0)
+            {
+                // The prints it shows one of.
+                for (int i = 0; i < 2; i++)
+                {
+                    ((FootStepDesert)component).objects.Add(b.Make("print" + i, go, typeof(SpriteRenderer)));
                 }
             }
             else if (component is FallingObstacle)
@@ -209,10 +235,14 @@ namespace Example
             return parent == null ? go.name : parent.name;
         }
 
-        static T Panel<T>(SceneBuilder b, GameObject parent, string name) where T : RIPGUITabsPanel
+        /// <summary>A tab page, with its labelled tab in the bar over the pages (the index-th from the left).</summary>
+        static T Panel<T>(SceneBuilder b, GameObject parent, string name, int index) where T : RIPGUITabsPanel
         {
             T panel = b.Add<T>(b.Make("panel" + name, parent));
             panel.name = name;
+            panel.tab = b.Make("tab" + name, parent);
+            panel.tab.transform.localPosition = new Vector3(-3.6f + 1.8f * index, 3, 0);
+            panel.tabText = b.Add<TextMesh>(panel.tab);
             return panel;
         }
     }
