@@ -2,18 +2,9 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The start: the example boots the game and opens every scene that the code loads.</summary>
+    /// <summary>The start: the example opens every scene that the code loads (a new game is MainMenuTests' first).</summary>
     public class StartTests : GameTest
     {
-        [Fact]
-        public void NewGameFromTheMainMenuReachesTheMap()
-        {
-            string printed = Run("wait 0.5\npress Jump\nwait 0.5\npress Jump\nwait 1\nshow");
-            Assert.Contains("[scene] SceneMap", printed);
-            Assert.Contains("scene SceneMap", printed);
-            Assert.DoesNotContain("Exception", printed);
-        }
-
         [Theory]
         [InlineData("SceneMainMenu")]
         [InlineData("SceneMap")]
