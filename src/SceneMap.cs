@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using System.Collections.Generic;
 using MoreMountains.CorgiEngine;
 
@@ -16,47 +15,16 @@ public class SceneMap : MonoBehaviour {
     /// </summary>
     public float gotoLevelDuration = 1f;
 
-    // Set once a level is chosen, so the map's stages no longer open the screen while it fades.
-    private bool isLevelSelected;
-
-    private void OnEnable() {
-        foreach (SceneMapStage stage in stages) {
-            if (stage) {
-                stage.Selected += Stage_Selected;
-            }
-        }
-    }
-
-    private void OnDisable() {
-        foreach (SceneMapStage stage in stages) {
-            if (stage) {
-                stage.Selected -= Stage_Selected;
-            }
-        }
-    }
-
     /// <summary>
     /// Fills the level select screen with the stage's levels, placed on its highest reached one,
     /// and shows it, pausing the map.
     /// </summary>
     public void Stage_Selected(SceneMapStage stage) {
-        if (isLevelSelected || stage == null || PersistentSingleton<GameManager>.Instance.Paused) {
-            return;
-        }
-
         DataManager dataManager = PersistentSingleton<DataManager>.Instance;
         int stageIndex = dataManager.stages.IndexOf(stage.stageData);
-        if (stageIndex < 0) {
-            // A stage without its data asset is matched by its place on the map.
-            stageIndex = stages.IndexOf(stage);
-        }
-        if (stageIndex < 0 || stageIndex >= dataManager.stages.Count) {
-            return;
-        }
 
         RIPGUIManager.Instance.screenSelectLevel.SetStage(stageIndex, dataManager.GetStageMaxLevelIndex(stageIndex));
         RIPGameManager.InstanceRIP.Pause(RIPGameManager.PauseType.SelectLevel);
-        SoundManager.PlaySFX("sfx_ui_in");
     }
 
     /// <summary>
@@ -64,12 +32,7 @@ public class SceneMap : MonoBehaviour {
     /// new run (time and deaths zeroed), and the level's scene loads through the loading scene.
     /// </summary>
     public void ScreenSelectLevel_Level_Selected(int stageIndex, int levelIndex) {
-        if (isLevelSelected) {
-            return;
-        }
-
         LevelData levelData = PersistentSingleton<DataManager>.Instance.stages[stageIndex].levels[levelIndex];
-        isLevelSelected = true;
 
         Globals.currentStageIndex = stageIndex;
         Globals.currentLevelIndex = levelIndex;
@@ -79,13 +42,6 @@ public class SceneMap : MonoBehaviour {
             Globals.numDeath = 0;
         }
 
-        RIPLevelManager levelManager = LevelManager.Instance != null ? LevelManager.Instance.GetComponent<RIPLevelManager>() : null;
-        if (levelManager != null) {
-            levelManager.GotoLevel(levelData.sceneName, gotoLevelDuration, false);
-        } else {
-            // Without the map's level manager the loading scene is opened at once.
-            Globals.nextSceneName = levelData.sceneName;
-            SceneManager.LoadScene("SceneLoading");
-        }
+        RIPLevelManager.InstanceRIP.GotoLevel(levelData.sceneName, gotoLevelDuration, false);
     }
 }
