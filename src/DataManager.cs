@@ -238,8 +238,8 @@ public class DataManager : PersistentSingleton<DataManager> {
     }
 
     /// <summary>
-    /// Returns false when there is no save file or when applying the data throws. Parse errors
-    /// thrown while reading the file are outside the try, so they reach the caller.
+    /// Returns false when there is no save file, when it cannot be read or parsed, or when applying
+    /// the data throws; the file is closed on every path.
     /// </summary>
     public bool LoadData() {
         Debug.Log("Load Data");
@@ -251,9 +251,14 @@ public class DataManager : PersistentSingleton<DataManager> {
                 // The binder refuses every type, so only the top-level string can be read back.
                 binaryFormatter.Binder = new StringOnlyBinder();
                 FileStream fileStream = File.Open(Application.persistentDataPath + "/" + fileName, FileMode.Open);
-                String dataString  = (String)binaryFormatter.Deserialize(fileStream);
-                save = JSONObject.Parse(dataString);
-                fileStream.Close();
+                try {
+                    String dataString  = (String)binaryFormatter.Deserialize(fileStream);
+                    save = JSONObject.Parse(dataString);
+                } catch (Exception) {
+                    return false;
+                } finally {
+                    fileStream.Close();
+                }
                 hasSave = true;
             }
         } else {

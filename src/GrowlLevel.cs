@@ -30,8 +30,8 @@ public class GrowlLevel : Growl {
 
 		// Hours 0 to 11 count as a.m.; 12 to 23 as p.m.
 		string ampm = (level.timeHours < 12) ? "a.m." : "p.m.";
-		// Noon and midnight both give 0 here, e.g. 12:30 shows as "00:30 p.m.".
-		int hour = level.timeHours % 12;
+		// Noon and midnight show as 12, e.g. 12:30 shows as "12:30 p.m.".
+		int hour = (level.timeHours + 11) % 12 + 1;
 
 		// Pads the hour to two digits, e.g. 7 becomes "07"; minutes are not padded.
 		textHour.text = Mathf.FloorToInt(hour / 10) + string.Empty + hour % 10;

@@ -68,7 +68,7 @@ public class Level2d : Level
 		// units below it.
 		_initialBridgePositionY = bridges[0].transform.position.y;
 
-		// Each wave places at most 7 pattern fires plus 4 fixed side fires, so 18 pooled fires and
+		// Each wave places at most 8 pattern fires plus 4 fixed side fires, so 18 pooled fires and
 		// bombs always cover one wave. Pooled objects park off screen at (-100, -100) rather than
 		// being deactivated.
 		for (var i = 0; i < 18; ++i)

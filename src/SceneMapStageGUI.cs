@@ -32,7 +32,7 @@ public class SceneMapStageGUI : MonoBehaviour {
         if (textTime) {
             // Same clock as the level notes, e.g. 14:05 gives "02:05 p.m.".
             string extension = data.timeHours < 12 ? "a.m." : "p.m.";
-            int hour = data.timeHours % 12;
+            int hour = (data.timeHours + 11) % 12 + 1;
             textTime.text = hour.ToString("00") + ":" + data.timeMinutes.ToString("00") + " " + extension;
         }
 

@@ -238,9 +238,9 @@ public class ScreenSelectLevel : RIPGUI
 
         
         string extension = level.timeHours < 12 ? "a.m." : "p.m.";
-        // Hours run 0-23 as 12-hour with am/pm; 12 and 0 both show as 00, e.g. 14:05 becomes
+        // Hours run 0-23 as 12-hour with am/pm; 12 and 0 both show as 12, e.g. 14:05 becomes
         // "02:05 p.m.".
-        int hour1 = level.timeHours%12;
+        int hour1 = (level.timeHours + 11) % 12 + 1;
 
         note.textTime.text = Mathf.FloorToInt(hour1 / 10) + string.Empty + hour1 % 10
                             + ":" + level.timeMinutes.ToString("00") +" " + extension;

@@ -30,6 +30,10 @@ namespace Game.Tests
             Assert.Contains("growlLevelPrefab(Clone)/textLocation: Office lobby", printed);
             Assert.Contains("growlLevelPrefab(Clone)/textHour: 08", printed);
             Assert.Contains("growlLevelPrefab(Clone)/textMinute: 45 a.m.", printed);
+            // Noon shows as 12.
+            GrowlLevel growl = Find<GrowlLevel>("growlLevelPrefab(Clone)");
+            growl.Show(Data.stages[0].levels[2]);
+            Assert.Equal("12", growl.textHour.text);
             Assert.Contains("textDeath: 0", printed);
             Assert.Contains("textTimer: --:--", printed);
             Assert.Contains("textTimerLevel: 00:00", printed);

@@ -62,8 +62,8 @@ namespace Game.Tests
             Assert.Equal(2, Select.mapLevels.levelIndex);
             Assert.Equal("\"Bongo Run\"", note.textTitle.text);
             Assert.Equal("Break room", note.textLocation.text);
-            // Noon shows as 00.
-            Assert.Equal("00:30 p.m.", note.textTime.text);
+            // Noon shows as 12.
+            Assert.Equal("12:30 p.m.", note.textTime.text);
             int count = Data.stages[0].levels[2].mementos.Count;
             for (int i = 0; i < note.mementos.Count; i++)
             {

@@ -1,5 +1,4 @@
 using System.IO;
-using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using Xunit;
 
@@ -49,7 +48,10 @@ namespace Game.Tests
                 new BinaryFormatter().Serialize(stream, new System.Collections.Generic.List<string> { "x" });
 #pragma warning restore SYSLIB0011
             }
-            Assert.Throws<SerializationException>(() => Data.LoadData());
+            Assert.False(Data.LoadData());
+            // The refused file was closed, so the game can write its save again.
+            Data.SaveData();
+            Assert.True(Data.LoadData());
         }
 
         [Fact]
