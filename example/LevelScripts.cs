@@ -104,7 +104,8 @@ namespace Example
                 "Who are you?", "Someone who keeps an eye on you. Take this.");
             level.cutSceneDoubleJump2 = Cut(b, go, "cutSceneDoubleJump2", true,
                 "I feel lighter.", "Jump, and jump again before you land.");
-            level.cutSceneZombro = Cut(b, go, "cutSceneZombro", true,
+            // The one cutscene that cannot be skipped.
+            level.cutSceneZombro = Cut(b, go, "cutSceneZombro", false,
                 "Morning!", "Braaains... and coffee.");
         }
 

@@ -23,7 +23,7 @@ namespace Example
             Level2b level = (Level2b)rig.level;
             ObstacleData worm = b.level.obstacles[0];
             level.levelBound0 = rig.manager.levelBounds;
-            level.levelBound1 = Bounds(b, rig, "LevelBounds1", -10, 120, -20, 40);
+            level.levelBound1 = Bounds(b, rig, "LevelBounds1", -30, 240, -30, 80);
 
             // The worms cross their ground (y 5) from below and from above; the ground shows while
             // the body between head and tail spans it.
@@ -62,6 +62,9 @@ namespace Example
                 grind.standbyType = MovingObstacle.StandbyType.Normal;
                 grind.finishType = MovingObstacle.FinishType.Stay;
             }
+            // Each b grinder starts once its a grinder has finished.
+            level.grind0b.prequisiteFinishedObstacles.Add(level.grind0a);
+            level.grind1b.prequisiteFinishedObstacles.Add(level.grind1a);
             level.trap = Child(b, level.gameObject, "trap", 30, 0, false, typeof(BoxCollider2D));
             level.grimReaper = Child(b, level.gameObject, "grimReaper", 0, 0.5f, false, typeof(SpriteRenderer));
             // The level reads the animator from under the mummy in its Awake.
@@ -102,8 +105,9 @@ namespace Example
             {
                 GameObject go = b.Make("platform" + i, platforms);
                 go.transform.position = new Vector3(30 + i * 2, 2 + i, 0);
-                b.Make("platform", go, typeof(BoxCollider2D));
-                level.platforms.Add(b.Add<RythmicPlatform>(go));
+                RythmicPlatform platform = b.Add<RythmicPlatform>(go);
+                platform.platform = b.Make("platform", go, typeof(BoxCollider2D));
+                level.platforms.Add(platform);
             }
         }
 
@@ -115,9 +119,14 @@ namespace Example
             level.movingGround = b.Make("movingGround", (Transform)null, typeof(BoxCollider2D));
             level.movingGround.transform.position = new Vector3(20, -2, 0);
             level.obstacleCamel = Mover(b, "obstacleCamel", b.level.obstacles[0], 6, new Vector3(40, 0, 0), new Vector3(52, 0, 0));
+            // The camel rests as another object until it runs, and ends as another one.
+            level.obstacleCamel.standbyType = MovingObstacle.StandbyType.OtherObject;
+            level.obstacleCamel.finishType = MovingObstacle.FinishType.OtherObject;
+            level.obstacleCamel.standbyOtherObject = Child(b, level.obstacleCamel.gameObject, "camelResting", 40, 0, true, typeof(SpriteRenderer));
+            level.obstacleCamel.finishOtherObject = Child(b, level.obstacleCamel.gameObject, "camelArrived", 52, 0, false, typeof(SpriteRenderer));
             level.platformCamel = b.Add<RythmicPlatform>(b.Make("platformCamel", (Transform)null));
             level.platformCamel.transform.position = new Vector3(46, 2, 0);
-            b.Make("platform", level.platformCamel.gameObject, typeof(BoxCollider2D));
+            level.platformCamel.platform = b.Make("platform", level.platformCamel.gameObject, typeof(BoxCollider2D));
             level.removedPlatform = b.Make("removedPlatform", level.gameObject, typeof(BoxCollider2D));
             level.removedPlatform.transform.localPosition = new Vector3(60, 3, 0);
             level.removedGround = b.Make("removedGround", level.gameObject, typeof(BoxCollider2D));

@@ -48,6 +48,9 @@ namespace Example
             GameObject cameraGo = b.Make("MainCamera", (Transform)null, typeof(Camera), typeof(RIPCameraController), typeof(BloomAndFlares));
             cameraGo.tag = "MainCamera";
             rig.camera = cameraGo.GetComponent<RIPCameraController>();
+            // The fade cover, clear until the level is left.
+            rig.camera.blocker = b.Make("blocker", cameraGo, typeof(SpriteRenderer));
+            rig.camera.blocker.GetComponent<SpriteRenderer>().color = new Color(0, 0, 0, 0);
 
             GameObject bounds = Bounds(b, null, "LevelBounds", -20, 200, -20, 60).gameObject;
             bounds.tag = "LevelBounds";
@@ -75,7 +78,8 @@ namespace Example
             rig.level = (Level)b.Add(levelGo, levelType);
             rig.level.levelData = data;
 
-            rig.level.footStepDefault = b.Add<FootStep>(b.Make("FootStepPlain", levelGo));
+            // Plain ground leaves no print: its effectPrefab stays empty.
+            rig.level.footStepDefault = b.Make("FootStepPlain", levelGo).AddComponent<FootStep>();
             FootSurface(b, "SurfaceSand", typeof(FootStepSand));
             FootSurface(b, "SurfaceWater", typeof(FootStepWater));
             FootSurface(b, "SurfaceDesert", typeof(FootStepDesert));

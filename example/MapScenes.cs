@@ -34,6 +34,7 @@ namespace Example
         {
             GameObject root = b.Make("Loading", (Transform)null);
             SceneLoading loading = b.Add<SceneLoading>(root);
+            loading.blocker = b.Make("blocker", root, typeof(SpriteRenderer));
             loading.imageLoadings = new List<GameObject> { b.Make("imageLoadingOffice", root), b.Make("imageLoadingMuseum", root) };
             loading.proTips = new List<string> { "Jump twice when you can.", "Checkpoints only count forward.", "Mementos need 1.5 seconds alive." };
         }

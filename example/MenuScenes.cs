@@ -12,8 +12,6 @@ namespace Example
             GameObject root = b.Make("MainMenu", (Transform)null);
             SceneMainMenu menu = b.Add<SceneMainMenu>(root);
             menu.menuSelector = Menu(b, root, "menuSelector", "Continue", "New Game", "Options", "Exit");
-            // The Exit entry asks first, as the Exit button does.
-            menu.menuSelector.messages = new List<string> { "", "", "", "ShowConfirmExit" };
             GameObject options = b.Make("screenOptions", root);
             menu.screenOptions = b.Add<ScreenOptions>(options);
             ScreenOptionsPanelSettings settings = b.Add<ScreenOptionsPanelSettings>(b.Make("panelSettings", options));

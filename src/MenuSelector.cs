@@ -16,12 +16,6 @@ public class MenuSelector : MonoBehaviour {
     public List<GameObject> menus = new List<GameObject>();
 
     /// <summary>
-    /// The method each entry calls, by index; a missing or empty one is "Menu" + the entry's
-    /// object name + "Selected" (an entry named "NewGame" calls MenuNewGameSelected).
-    /// </summary>
-    public List<string> messages = new List<string>();
-
-    /// <summary>
     /// The marker put at the height of the selected entry.
     /// </summary>
     public GameObject selector;
@@ -82,7 +76,7 @@ public class MenuSelector : MonoBehaviour {
 
         if (CrossPlatformInputManager.GetButtonDown("Jump")) {
             SoundManager.PlaySFX("sfx_ui_click_2");
-            SendMessageUpwards(GetMessage(currentMenuIndex), SendMessageOptions.DontRequireReceiver);
+            SendMessageUpwards("Menu" + menus[currentMenuIndex].name + "Selected", SendMessageOptions.DontRequireReceiver);
         }
     }
 
@@ -122,18 +116,8 @@ public class MenuSelector : MonoBehaviour {
         removed.SetActive(false);
 
         menus.RemoveAt(index);
-        if (index < messages.Count) {
-            messages.RemoveAt(index);
-        }
 
         int selectedIndex = currentMenuIndex > index ? currentMenuIndex - 1 : currentMenuIndex;
         SelectMenu(selectedIndex);
-    }
-
-    private string GetMessage(int index) {
-        if (index < messages.Count && !string.IsNullOrEmpty(messages[index])) {
-            return messages[index];
-        }
-        return "Menu" + menus[index].name + "Selected";
     }
 }

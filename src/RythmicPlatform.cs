@@ -7,33 +7,13 @@ using UnityEngine;
 /// </summary>
 public class RythmicPlatform : MonoBehaviour {
 
-    // What appears and vanishes; when not set, this object's first child.
     public GameObject platform;
 
-    void Awake() {
-        FindPlatform();
-    }
-
     public void Show() {
-        if (FindPlatform()) {
-            platform.SetActive(true);
-        }
+        platform.SetActive(true);
     }
 
     public void Hide() {
-        if (FindPlatform()) {
-            platform.SetActive(false);
-        }
-    }
-
-    private bool FindPlatform() {
-        if (platform == null && transform.childCount > 0) {
-            platform = transform.GetChild(0).gameObject;
-        }
-        if (platform == null) {
-            Debug.LogError("RythmicPlatform " + name + " has no platform");
-            return false;
-        }
-        return true;
+        platform.SetActive(false);
     }
 }

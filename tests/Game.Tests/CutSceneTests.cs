@@ -45,13 +45,7 @@ namespace Game.Tests
             Assert.Equal(dialogue.dialogues[1].text, dialogue.dialogueUI.text.text);
             Assert.True(dialogue.dialogueUI.dialogBoxRight.activeSelf);
 
-            // Select skips only a skippable one; with no stop handler, the cutscene itself.
-            dialogue.isSkippable = false;
-            Run("press Select\nwait 0.1");
-            Assert.True(grim.isActive);
-            Assert.False(RIPGUIManager.Instance.screenData.isShown);
-            Assert.False(PersistentHumbleSingleton<RIPCutSceneManager>.Instance.CallOnCutSceneStop());
-            dialogue.isSkippable = true;
+            // Select skips a skippable one; with no stop handler, the cutscene itself.
             Run("press Select\nwait 0.1");
             Assert.True(grim.isCompleted);
             Assert.False(dialogue.gameObject.activeSelf);
@@ -61,6 +55,13 @@ namespace Game.Tests
             Assert.False(Hud.controlNoteSkip.activeSelf);
             Run("wait 0.8");
             Assert.Equal(0f, Hud.topLeft.transform.localPosition.x, 3);
+
+            // Level1a's zombie cutscene cannot be skipped: no skip note, and Select opens nothing.
+            Run("load SceneLevel1a\nwait 0.5\nsend Level SensorZombroTriggered\nwait 2.5\npress Select\nwait 0.1");
+            Assert.True(Find<CutScene>("cutSceneZombro").isActive);
+            Assert.False(Hud.controlNoteSkip.activeSelf);
+            Assert.False(RIPGUIManager.Instance.screenData.isShown);
+            Assert.False(PersistentHumbleSingleton<RIPCutSceneManager>.Instance.CallOnCutSceneStop());
         }
 
         [Fact]

@@ -65,6 +65,7 @@ namespace Game.Tests
 
             Run("send Level SensorBoundTriggered");
             Assert.Same(level.levelBound1, RIPLevelManager.InstanceRIP.levelBounds);
+            Assert.True(level.levelBound1.RightLimit > level.levelBound0.RightLimit && level.levelBound1.LeftLimit < level.levelBound0.LeftLimit);
             Assert.True(level.levelBound1.gameObject.activeSelf);
             Assert.False(level.levelBound0.gameObject.activeSelf);
 
@@ -77,7 +78,11 @@ namespace Game.Tests
         public void Level2cGrindersTrapOldManAndGrimOnce()
         {
             Level2c level = Open<Level2c>("SceneLevel2c");
-            Run("send grind0b SensorTriggered\nsend Level SensorTrap_Triggered");
+            // grind0b waits until grind0a has finished, then hides it.
+            Run("send grind0a SensorTriggered\nsend grind0b SensorTriggered\nsend Level SensorTrap_Triggered\nwait 0.5\nsend grind0b SensorTriggered");
+            Assert.False(level.grind0b.isTriggered);
+            Assert.True(level.grind0a.gameObject.activeSelf);
+            Run("wait 0.7\nsend grind0b SensorTriggered");
             Assert.False(level.grind0a.gameObject.activeSelf);
             Assert.True(level.grind1a.gameObject.activeSelf && level.trap.activeSelf);
 
@@ -117,6 +122,7 @@ namespace Game.Tests
         {
             Level2d level = Open<Level2d>("SceneLevel2d");
             Assert.True(level.platforms[0].platform.activeSelf);
+            Assert.NotNull(level.platforms[0].platform.GetComponent<BoxCollider2D>());
             Assert.False(level.platforms[1].platform.activeSelf);
             Run("send Level SensorStartPlatformTouched\nwait 2.5");
             Assert.False(level.platforms[0].platform.activeSelf);
@@ -144,7 +150,14 @@ namespace Game.Tests
             Run("send Level SensorMovingGroundUpTouched\nwait 1");
             Assert.Equal(-2f, ground.position.y);
 
-            Run("send obstacleCamel SensorTriggered\nsend Level SensorRemovedPlatformTouched\nwait 8.1");
+            // The camel rests as its standby object, runs, and ends as its finish object.
+            MovingObstacle camel = level.obstacleCamel;
+            Assert.True(camel.standbyOtherObject.activeSelf && !camel.obstacleObject.gameObject.activeSelf);
+            Run("send obstacleCamel SensorTriggered\nsend Level SensorRemovedPlatformTouched\nwait 1");
+            Assert.True(camel.obstacleObject.gameObject.activeSelf && !camel.standbyOtherObject.activeSelf);
+            Run("wait 7.1");
+            Assert.True(camel.finishOtherObject.activeSelf && !camel.obstacleObject.gameObject.activeSelf);
+            Assert.Equal(52f, camel.finishOtherObject.transform.position.x, 3);
             Assert.False(level.platformCamel.platform.activeSelf);
             Assert.Equal(-17f, level.removedPlatform.transform.localPosition.y, 3);
         }

@@ -127,12 +127,11 @@ namespace Game.Tests
             Assert.False(Menu.popupConfirmExit.activeSelf);
             Assert.False(host.hasQuit);
 
-            // The menu's Exit entry (up from the first wraps to it) asks too.
-            Run("axis Vertical 1\nwait 0.1\naxis Vertical 0\nwait 0.1\npress Jump\nwait 0.4");
-            Assert.True(Menu.popupConfirmExit.activeSelf);
-            Assert.False(host.hasQuit);
-            Assert.Contains("[quit]", Run("press Jump"));
-            Assert.True(host.hasQuit);
+            // The menu's Exit entry (up from the first wraps to it) quits at once.
+            Assert.Contains("[quit]", Run("axis Vertical 1\nwait 0.1\naxis Vertical 0\nwait 0.1\npress Jump"));
+            Assert.False(Menu.popupConfirmExit.activeSelf);
+            host.hasQuit = false;
+            Assert.Contains("[quit]", Run("press Exit\nwait 0.4\npress Jump"));
             Assert.DoesNotContain("Exception", output.ToString());
         }
 

@@ -102,6 +102,8 @@ namespace Game.Tests
             SceneLoading loading = Object.FindObjectOfType<SceneLoading>();
             Assert.True(loading.imageLoadings[0].activeSelf);
             Assert.False(loading.imageLoadings[1].activeSelf);
+            // The cover fades out from opaque.
+            Assert.InRange(loading.blocker.GetComponent<SpriteRenderer>().color.a, 0f, 0.1f);
 
             Assert.Contains("[scene] SceneLevel1a", Run("wait 0.5"));
             Assert.True(File.Exists(Path.Combine(dataPath, Data.fileName)));
@@ -126,6 +128,8 @@ namespace Game.Tests
             Run("load SceneLevel1a\nwait 0.3\nsend Level GotoLevel SceneLevel1b\nwait 0.4");
             BloomAndFlares bloom = Object.FindObjectOfType<BloomAndFlares>();
             Assert.True(bloom.bloomIntensity > 10 && bloom.bloomIntensity < 45);
+            float cover = Object.FindObjectOfType<RIPCameraController>().blocker.GetComponent<SpriteRenderer>().color.a;
+            Assert.True(cover > 0.2f && cover < 0.8f);
 
             Assert.Contains("[scene] SceneLoadingLevel", Run("wait 0.5"));
             SceneLoadingLevel loading = Object.FindObjectOfType<SceneLoadingLevel>();

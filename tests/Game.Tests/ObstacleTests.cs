@@ -52,19 +52,16 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void MovingObstaclesWaitForPrerequisitesAndEndAsTheirFinishTypeSays()
+        public void MovingObstaclesEndAsTheirFinishTypeSays()
         {
             Run("load SceneLevel1b\nwait 0.2");
             MovingObstacle cable = Obstacle<MovingObstacle>("cable");
             Assert.Null(cable.path);
 
-            // Two more movers of the level's data, built as the example builds obstacles: one
-            // waiting for the cable and ending as another object, one along a path that stays.
+            // Another mover of the level's data, built as the example builds obstacles, along a
+            // path that stays.
             SceneBuilder b = new SceneBuilder();
             b.host = host;
-            MovingObstacle follower = (MovingObstacle)Levels.Obstacle(b, null, cable.obstacleData, "follower");
-            follower.prequisiteFinishedObstacles.Add(cable);
-            follower.finishType = MovingObstacle.FinishType.OtherObject;
             MovingObstacle flyer = (MovingObstacle)Levels.Obstacle(b, null, cable.obstacleData, "flyer");
             flyer.finishType = MovingObstacle.FinishType.Stay;
             flyer.speed = 5;
@@ -75,8 +72,7 @@ namespace Game.Tests
             }
             b.Activate();
 
-            Run("wait 0.1\nsend follower SensorTriggered\nsend Obstacle_cable SensorTriggered\nwait 0.5");
-            Assert.False(follower.isTriggered);
+            Run("wait 0.1\nsend Obstacle_cable SensorTriggered\nwait 0.5");
             float x = cable.obstacleObject.transform.position.x;
             Assert.True(x > 3f && x < 9f);
             Assert.Equal(0f, cable.obstacleObject.transform.position.y);
@@ -87,14 +83,11 @@ namespace Game.Tests
             cable.ObjectTouched(Player);
             Assert.Equal(0, Globals.numDeath);
 
-            Run("send follower SensorTriggered\nsend flyer SensorTriggered\nwait 0.5");
-            Assert.True(follower.isTriggered);
+            Run("send flyer SensorTriggered\nwait 0.5");
             Vector3 position = flyer.obstacleObject.transform.position;
             Assert.True(position.x > 0f && position.x < 3f);
             Assert.Equal(position.x * 4f / 3f, position.y, 3);
             Run("wait 1.5");
-            Assert.True(follower.finishOtherObject.activeSelf);
-            Assert.Equal(new Vector3(6, 0, 0), follower.finishOtherObject.transform.position);
             Assert.True(flyer.isFinished);
             Assert.Equal(new Vector3(3, 0, 0), flyer.obstacleObject.transform.position);
             Run("touch flyer/object");

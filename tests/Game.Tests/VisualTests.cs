@@ -38,8 +38,10 @@ namespace Game.Tests
             Run("leave SurfaceSand\nwait 1.5");
             Assert.False(effects[0].gameObject.activeSelf);
             Assert.Same(Find<Level>("Level").footStepDefault, Player.footStep);
-            Step();
+            // Plain ground leaves nothing while walking.
+            Run("axis Horizontal 1\nwait 1\naxis Horizontal 0");
             Assert.Empty(Object.FindObjectsOfType<FootStepEffect>());
+            Assert.DoesNotContain(Object.FindObjectsOfType<Transform>(), t => t.name == "effectPrefab(Clone)");
 
             // The desert shows one of its prints, which fades out before it goes back.
             Run("touch SurfaceDesert");
