@@ -14,7 +14,6 @@ public class BossMinotaur : MonoBehaviour {
     private Vector3 baseScale = Vector3.one;
     private float factor = 1f;
     private bool isPulsing;
-    private Vector3 lastApplied;
 
     /// <summary>
     /// Sets the x scale, e.g. -1 to face the other way.
@@ -58,20 +57,6 @@ public class BossMinotaur : MonoBehaviour {
     }
 
     private void ApplyScale() {
-        lastApplied = new Vector3(baseScale.x * factor, baseScale.y * factor, baseScale.z);
-        transform.localScale = lastApplied;
-    }
-
-    void OnDisable() {
-        // Coroutines stop with the object, so a pulse cut short is ended here: the scale goes back
-        // to rest unless something else has set it since.
-        if (isPulsing) {
-            StopAllCoroutines();
-            isPulsing = false;
-            factor = 1f;
-            if (transform.localScale == lastApplied) {
-                ApplyScale();
-            }
-        }
+        transform.localScale = new Vector3(baseScale.x * factor, baseScale.y * factor, baseScale.z);
     }
 }

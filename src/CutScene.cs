@@ -35,17 +35,11 @@ public class CutScene : MonoBehaviour {
     }
 
     /// <summary>
-    /// Starts, or restarts, the dialogue at its first line. A cut scene without lines completes
-    /// at once.
+    /// Starts, or restarts, the dialogue at its first line.
     /// </summary>
     public void StartCutScene() {
         isActive = true;
         isCompleted = false;
-
-        if (dialogue == null || dialogue.dialogues == null || dialogue.dialogues.Count == 0) {
-            Complete();
-            return;
-        }
 
         // Removed first so that a replayed cut scene is never told twice.
         dialogue.onDialogueComplete -= Dialogue_OnDialogueComplete;

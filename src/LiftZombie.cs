@@ -13,7 +13,6 @@ public class LiftZombie : MonoBehaviour {
 
     // The doors' animator; when not set, the first one on this object or its children.
     public Animator animator;
-    public string openParameter = "isOpen";
 
     private bool isOpen;
     private float timer;
@@ -55,7 +54,7 @@ public class LiftZombie : MonoBehaviour {
     private void SetOpen(bool open) {
         isOpen = open;
         if (animator != null) {
-            animator.SetBool(openParameter, open);
+            animator.SetBool("isOpen", open);
         }
     }
 }

@@ -2,17 +2,10 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// A path of points for a MovingObstacle: the points are the listed transforms, or this object's
-/// children in order when none are listed. Positions are read in world space and the path runs
-/// straight from point to point.
+/// A path of points for a MovingObstacle: the points are this object's children in order.
+/// Positions are read in world space and the path runs straight from point to point.
 /// </summary>
 public class ObstaclePath : MonoBehaviour {
-    #region Serialized Fields
-
-    public List<Transform> points = new List<Transform>();
-
-    #endregion
-
     #region Fields
 
     private List<Vector3> _positions;
@@ -87,16 +80,8 @@ public class ObstaclePath : MonoBehaviour {
         _lengths = new List<float>();
         _distance = 0f;
 
-        if (points != null && points.Count > 0) {
-            for (int i = 0; i < points.Count; i++) {
-                if (points[i] != null) {
-                    _positions.Add(points[i].position);
-                }
-            }
-        } else {
-            for (int i = 0; i < transform.childCount; i++) {
-                _positions.Add(transform.GetChild(i).position);
-            }
+        for (int i = 0; i < transform.childCount; i++) {
+            _positions.Add(transform.GetChild(i).position);
         }
 
         for (int i = 1; i < _positions.Count; i++) {

@@ -8,9 +8,6 @@ public class TimmyDeadBody : MonoBehaviour {
 
     // The body's animator; when not set, the first one on this object or its children.
     public Animator animator;
-    public string dieStateName = "die";
-    // Optional burst of blood played with the fall.
-    public ParticleSystem bloodEffect;
 
     void Awake() {
         if (animator == null) {
@@ -30,10 +27,7 @@ public class TimmyDeadBody : MonoBehaviour {
             animator = GetComponentInChildren<Animator>();
         }
         if (animator != null) {
-            animator.Play(dieStateName, 0, 0f);
-        }
-        if (bloodEffect != null) {
-            bloodEffect.Play();
+            animator.Play("die", 0, 0f);
         }
     }
 }
