@@ -89,7 +89,9 @@ namespace Example
         public static LiftZombie Lift(SceneBuilder b, GameObject parent, string name, float x)
         {
             GameObject go = Child(b, parent, name, x, 0, true, typeof(Animator));
-            return b.Add<LiftZombie>(go);
+            LiftZombie lift = b.Add<LiftZombie>(go);
+            lift.animator = go.GetComponent<Animator>();
+            return lift;
         }
 
         static void Level1a(SceneBuilder b, LevelRig rig)

@@ -9,18 +9,14 @@ public class CharacterDialogueBalloon : MonoBehaviour {
     public TextMesh text;
 
     /// <summary>
-    /// Characters a line before wrapping; 0 keeps the text as given.
+    /// Characters a line before wrapping.
     /// </summary>
     public int wrapTextLength = 20;
 
     public void SetText(string value) {
-        string shownText = value == null ? string.Empty : value;
-        if (wrapTextLength > 0) {
-            int maxNumChars;
-            int numLines;
-            shownText = StringUtil.WrapText(shownText, wrapTextLength, out maxNumChars, out numLines);
-        }
-        text.text = shownText;
+        int maxNumChars;
+        int numLines;
+        text.text = StringUtil.WrapText(value, wrapTextLength, out maxNumChars, out numLines);
     }
 
     public void Show() {

@@ -9,36 +9,15 @@ public class CharacterFollowingElement : MonoBehaviour {
 
     private Transform target;
     private Vector3 offset;
-    private bool isFollowing;
 
     public void Reset() {
-        target = FindPlayer();
-        if (target == null) {
-            isFollowing = false;
-            return;
-        }
+        target = GameManager.Instance.Player.transform;
         offset = this.transform.position - target.position;
-        isFollowing = true;
     }
 
     private void LateUpdate() {
-        if (!isFollowing) {
-            return;
+        if (target != null) {
+            this.transform.position = target.position + offset;
         }
-        // The player may be replaced (a new scene's player); the same offset is kept to it.
-        if (target == null) {
-            target = FindPlayer();
-            if (target == null) {
-                return;
-            }
-        }
-        this.transform.position = target.position + offset;
-    }
-
-    private Transform FindPlayer() {
-        if (GameManager.Instance == null || GameManager.Instance.Player == null) {
-            return null;
-        }
-        return GameManager.Instance.Player.transform;
     }
 }

@@ -31,7 +31,7 @@ public class CutScene : MonoBehaviour {
     /// Follows the dialogue, since only a skippable dialogue can be skipped.
     /// </summary>
     public bool isSkippable {
-        get { return dialogue != null && dialogue.isSkippable; }
+        get { return dialogue.isSkippable; }
     }
 
     /// <summary>

@@ -11,17 +11,10 @@ public class LiftZombie : MonoBehaviour {
     public float openDuration = 3f;
     public float closedDuration = 4f;
 
-    // The doors' animator; when not set, the first one on this object or its children.
     public Animator animator;
 
     private bool isOpen;
     private float timer;
-
-    void Awake() {
-        if (animator == null) {
-            animator = GetComponentInChildren<Animator>();
-        }
-    }
 
     void Start() {
         Close();
@@ -53,8 +46,6 @@ public class LiftZombie : MonoBehaviour {
 
     private void SetOpen(bool open) {
         isOpen = open;
-        if (animator != null) {
-            animator.SetBool("isOpen", open);
-        }
+        animator.SetBool("isOpen", open);
     }
 }

@@ -9,25 +9,19 @@ public class ObstacleObject : MonoBehaviour {
     #region Serialized Fields
 
     [Header("Obstacle Object")]
-    // The obstacle this part belongs to; when not set, the first Obstacle on this object or up its
-    // parents.
+    // The obstacle this part belongs to.
     public Obstacle obstacle;
-    // Optional; when not set, the ObstacleBloodSplatBehaviour on this object, if any.
+    // Optional.
     public ObstacleBloodSplatBehaviour bloodSplat;
 
     #endregion
 
     #region Functions
 
-    private void Awake() {
-        FindReferences();
-    }
-
     /// <summary>
     /// Back to standby: the splats made on it are cleared.
     /// </summary>
     public void Reset() {
-        FindReferences();
         if (bloodSplat) {
             bloodSplat.Reset();
         }
@@ -47,30 +41,11 @@ public class ObstacleObject : MonoBehaviour {
             return;
         }
 
-        FindReferences();
-
         if (bloodSplat) {
             bloodSplat.SplatBlood(timmy.transform.position);
         }
 
-        if (obstacle != null) {
-            obstacle.ObjectTouched(timmy);
-        } else {
-            Debug.LogError("ObstacleObject " + name + " has no Obstacle");
-        }
-    }
-
-    private void FindReferences() {
-        if (obstacle == null) {
-            Transform t = transform;
-            while (t != null && obstacle == null) {
-                obstacle = t.GetComponent<Obstacle>();
-                t = t.parent;
-            }
-        }
-        if (bloodSplat == null) {
-            bloodSplat = GetComponent<ObstacleBloodSplatBehaviour>();
-        }
+        obstacle.ObjectTouched(timmy);
     }
 
     #endregion

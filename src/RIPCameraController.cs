@@ -17,11 +17,8 @@ public class RIPCameraController : CameraController {
 	protected override void Start() {
 		base.Start();
 
-		// The level manager's bounds, when there are any, are the ones the camera keeps to.
-		RIPLevelManager levelManager = LevelManager.Instance as RIPLevelManager;
-		if (levelManager != null && levelManager.levelBounds != null) {
-			_levelBounds = levelManager.levelBounds;
-		}
+		// The level manager's bounds are the ones the camera keeps to.
+		_levelBounds = RIPLevelManager.InstanceRIP.levelBounds;
 	}
 
 	protected override Vector3 TargetPosition() {
@@ -34,9 +31,7 @@ public class RIPCameraController : CameraController {
 	public void StartCinematicMode() {
 		_isCinematicMode = true;
 
-		if (RIPGUIManager.Instance != null && RIPGUIManager.Instance.GUI != null) {
-			RIPGUIManager.Instance.GUI.StartCinematicMode();
-		}
+		RIPGUIManager.Instance.GUI.StartCinematicMode();
 	}
 
 	/// <summary>
@@ -45,9 +40,7 @@ public class RIPCameraController : CameraController {
 	public void StopCinematicMode() {
 		_isCinematicMode = false;
 
-		if (RIPGUIManager.Instance != null && RIPGUIManager.Instance.GUI != null) {
-			RIPGUIManager.Instance.GUI.StopCinematicMode();
-		}
+		RIPGUIManager.Instance.GUI.StopCinematicMode();
 	}
 
 	public void ChangeLevelBounds(LevelLimits newLevelBound) {

@@ -82,9 +82,6 @@ public class RIPCutSceneManager : PersistentHumbleSingleton<RIPCutSceneManager> 
     }
 
     private void SetControlNoteSkip(bool isShown) {
-        RIPGUIManager guiManager = RIPGUIManager.Instance;
-        if (guiManager != null && guiManager.GUI != null && guiManager.GUI.controlNoteSkip != null) {
-            guiManager.GUI.controlNoteSkip.SetActive(isShown);
-        }
+        RIPGUIManager.Instance.GUI.controlNoteSkip.SetActive(isShown);
     }
 }

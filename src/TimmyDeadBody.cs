@@ -6,14 +6,7 @@ using UnityEngine;
 /// </summary>
 public class TimmyDeadBody : MonoBehaviour {
 
-    // The body's animator; when not set, the first one on this object or its children.
     public Animator animator;
-
-    void Awake() {
-        if (animator == null) {
-            animator = GetComponentInChildren<Animator>();
-        }
-    }
 
     public void SetActive(bool active) {
         gameObject.SetActive(active);
@@ -23,11 +16,6 @@ public class TimmyDeadBody : MonoBehaviour {
     /// Plays the fall from its start.
     /// </summary>
     public void ShowDie() {
-        if (animator == null) {
-            animator = GetComponentInChildren<Animator>();
-        }
-        if (animator != null) {
-            animator.Play("die", 0, 0f);
-        }
+        animator.Play("die", 0, 0f);
     }
 }

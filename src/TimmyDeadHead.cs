@@ -18,13 +18,8 @@ public class TimmyDeadHead : MonoBehaviour {
     /// </summary>
     public void SetActive(bool active) {
         if (active) {
-            if (body == null) {
-                body = GetComponent<Rigidbody2D>();
-            }
-            if (body != null) {
-                body.velocity = Vector2.zero;
-                body.angularVelocity = 0f;
-            }
+            body.velocity = Vector2.zero;
+            body.angularVelocity = 0f;
             transform.eulerAngles = Vector3.zero;
         }
         gameObject.SetActive(active);
