@@ -96,6 +96,8 @@ public class AbstractBackground : MonoBehaviour {
                 elapsedTime += Time.deltaTime;
                 yield return new WaitForFixedUpdate();
             }
+            // Waits a step between passes, so a pass with nothing to change (equal limits) never spins.
+            yield return new WaitForFixedUpdate();
         }
     }
 
@@ -143,10 +145,11 @@ public class AbstractBackground : MonoBehaviour {
             while (elapsedTime < time)
             {
                 transformPosition = Vector2.Lerp(position0, position, (elapsedTime / time));
-                obj.obj.transform.position = transformPosition;
+                obj.obj.transform.position = new Vector3(transformPosition.x, transformPosition.y, obj.obj.transform.position.z);
                 elapsedTime += Time.deltaTime;
                 yield return new WaitForFixedUpdate();
             }
+            yield return new WaitForFixedUpdate();
         }
     }
 

@@ -33,9 +33,9 @@ public class GrowlLevel : Growl {
 		// Noon and midnight show as 12, e.g. 12:30 shows as "12:30 p.m.".
 		int hour = (level.timeHours + 11) % 12 + 1;
 
-		// Pads the hour to two digits, e.g. 7 becomes "07"; minutes are not padded.
+		// Pads the hour and the minutes to two digits, e.g. 7:05 becomes "07" and "05".
 		textHour.text = Mathf.FloorToInt(hour / 10) + string.Empty + hour % 10;
-		textMinute.text = level.timeMinutes.ToString() + " " + ampm;
+		textMinute.text = level.timeMinutes.ToString("00") + " " + ampm;
 		textTick.text = ":";
 
 		StartCoroutine(ShowCo());

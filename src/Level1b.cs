@@ -80,5 +80,9 @@ public class Level1b : Level {
         SoundManager.PlaySFX("bgm_level1b_oya", false, 0f, float.MaxValue,
                                float.MaxValue, default(Vector3), null,
                                 SoundDuckingSetting.DoNotDuck);
+        if (!isNextLevelLoaded) {
+            isNextLevelLoaded = true;
+            StartCoroutine(LoadNextLevel());
+        }
     }
 }

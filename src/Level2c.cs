@@ -102,7 +102,7 @@ public class Level2c : Level {
 		if (trapProps.isTriggered)
 			return;
 
-		trapProps.isTriggered = false;
+		trapProps.isTriggered = true;
 
 		trap.SetActive(true);
 	}

@@ -41,6 +41,7 @@ public class Level2f : Level {
 
     public override void Reset() {
         base.Reset();
+        this.StopCoroutine("ZoomOutSceneCo");
         this.camera.ZoomSpeed = 0;
         // Pinning both zoom limits to one value with zero zoom speed fixes the camera size; the
         // entry zoom-out later moves both limits together from this same 8.1.
@@ -58,9 +59,8 @@ public class Level2f : Level {
         this.player.Mute();
         RIPGUIManager.Instance.GUI.StartCinematicMode(false);
         SoundManager.PlayConnection("OST1", false);
-        // The zoom-out is started only here and nothing in Reset stops it, so a reset during the
-        // zoom will be overwritten by the next coroutine step.
-        this.StartCoroutine(this.ZoomOutSceneCo());
+        // Started by name so Reset can stop it and keep its restored zoom.
+        this.StartCoroutine("ZoomOutSceneCo");
     }
     IEnumerator ZoomOutSceneCo() {
         // 637 steps (0 to 636 inclusive), one per fixed update; at the default 0.02 s fixed step

@@ -20,6 +20,8 @@ public class MapLevels : MonoBehaviour {
 
 	public GameObject icon;
 
+	private Coroutine animateLevelCo;
+
 	// Use this for initialization
 	void Awake () {
 
@@ -85,7 +87,9 @@ public class MapLevels : MonoBehaviour {
 	public float AnimateLevel(int levelIndexFrom, int levelIndexTo, float speed = 1.0f) {
 
 		// Stops a previous walk first so two coroutines never drive the icon at once.
-		StopCoroutine("AnimateLevelCo");
+		if (animateLevelCo != null) {
+			StopCoroutine(animateLevelCo);
+		}
 		iTween.Stop(icon);
 
 		List<Vector2> path = new List<Vector2>();
@@ -103,7 +107,7 @@ public class MapLevels : MonoBehaviour {
 			totalDistance += Vector2.Distance(path[i], path[i + 1]);
 		}
 		
-		StartCoroutine(AnimateLevelCo(path, speed));
+		animateLevelCo = StartCoroutine(AnimateLevelCo(path, speed));
 
 		// Duration is distance over speed, e.g. 6 units at speed 2 takes 3 seconds.
 		return (totalDistance / speed);

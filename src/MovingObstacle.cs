@@ -176,9 +176,8 @@ public class MovingObstacle : Obstacle {
                     this.obstacleObject.transform.Rotate(new Vector3(0f, 0f, _rotationSpeed * Time.deltaTime));
                 } else {
                     if (this.finishOtherObject != null) {
-                        // destinationPosition is only set when there is no path, so on a path this
-                        // blends against a zero vector.
-                        float rotation = Mathf.LerpAngle(this._initialEulerAngles.z, this.finishOtherObject.transform.eulerAngles.z, 1f - Vector2.Distance(position, destinationPosition) / distance);
+                        // On a path the blend follows the progress along it.
+                        float rotation = Mathf.LerpAngle(this._initialEulerAngles.z, this.finishOtherObject.transform.eulerAngles.z, time / timeTotal);
                         this.obstacleObject.transform.eulerAngles = new Vector3(0f, 0f, rotation);
                     }
                 }

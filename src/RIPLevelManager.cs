@@ -180,8 +180,12 @@ public class RIPLevelManager : LevelManager
     public void MementoObtained(Memento memento)
     {
 		SoundManager.PlaySFX("sfx_memento_get");
-		// Loops until the countdown ends or the player dies, which are the two places that stop
-		// it.
+		// Loops until the countdown ends, the player dies or another memento replaces it, which
+		// stops the earlier tick here.
+		if (audioMemento)
+		{
+			audioMemento.Stop ();
+		}
 		audioMemento = SoundManager.PlaySFX ("sfx_memento_tick", true);
         mementoProcessing = memento;
 

@@ -51,9 +51,9 @@ public class SceneLift : MonoBehaviour
         SoundManager.PlaySFX("sfx_ambience_lift_up");
         yield return new WaitForSeconds(3.5f);
         blocker.SetActive(true);
-        // FadeFrom alpha 0 fades the blocker in to its set alpha, covering the lift before the
-        // scene change.
-        iTween.FadeFrom(blocker, 0, 0.8f);
+        // Start faded the blocker out, so it fades back in to full alpha, covering the lift before
+        // the scene change.
+        iTween.FadeTo(blocker, 1, 0.8f);
         yield return new WaitForSeconds(0.8f);
         SceneManager.LoadScene("ScenePreLevel");
     }

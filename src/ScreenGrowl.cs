@@ -17,6 +17,9 @@ public class ScreenGrowl : RIPGUI {
 	public GrowlMemento growlMemento;
 	[HideInInspector]
 	public GrowlMemo growlMemo;
+
+	private Coroutine growlMementoCo;
+	private Coroutine growlMemoCo;
 	
 	private void Awake () {
 		// Each instance is spawned under its named child container, at z 10.
@@ -54,7 +57,7 @@ public class ScreenGrowl : RIPGUI {
 	}
 
 	public void GrowlMemento (MementoData memento, float delay = 0) {
-		StartCoroutine(GrowlMementoCo(memento, delay));
+		growlMementoCo = StartCoroutine(GrowlMementoCo(memento, delay));
 	}
 
 	private System.Collections.IEnumerator GrowlMementoCo (MementoData memento, float delay = 0) {
@@ -69,12 +72,14 @@ public class ScreenGrowl : RIPGUI {
 	}
 
 	public void HideGrowlMemento () {
-		StopCoroutine("GrowlMementoCo");
+		if (growlMementoCo != null) {
+			StopCoroutine(growlMementoCo);
+		}
 		growlMemento.Hide();
 	}
 
 	public void GrowlMemo (MemoData memo, float delay = 0) {
-		StartCoroutine(GrowlMemoCo(memo, delay));
+		growlMemoCo = StartCoroutine(GrowlMemoCo(memo, delay));
 	}
 	
 	private System.Collections.IEnumerator GrowlMemoCo (MemoData memo, float delay = 0) {
@@ -90,7 +95,9 @@ public class ScreenGrowl : RIPGUI {
 	}
 	
 	public void HideGrowlMemo () {
-		StopCoroutine("GrowlMemoCo");
+		if (growlMemoCo != null) {
+			StopCoroutine(growlMemoCo);
+		}
 		growlMemo.Hide();
 	}
 
@@ -101,5 +108,6 @@ public class ScreenGrowl : RIPGUI {
 		StopAllCoroutines();
 		growlLevel.Hide();
 		growlMemento.Hide();
+		growlMemo.Hide();
 	}
 }

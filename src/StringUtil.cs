@@ -24,7 +24,7 @@ public class StringUtil
 			}
 			wrappedString += strings[i];
 			
-			if (wrappedString.Length > charWidth || i == strings.Length - 1)
+			if (wrappedString.Length > charWidth || (i == strings.Length - 1 && wrappedString.Length > 0))
 			{
 				if (wrappedText.Length > 0)
 				{

@@ -55,6 +55,12 @@ namespace UnityEngine
             }
         }
 
+        // Stops that coroutine, however it was started.
+        public void StopCoroutine(Coroutine routine)
+        {
+            routine.finished = true;
+        }
+
         public void StopAllCoroutines()
         {
             EngineLoop.StopCoroutines(this);

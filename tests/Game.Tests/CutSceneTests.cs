@@ -145,6 +145,8 @@ namespace Game.Tests
             Assert.True(lift.cutScene.isCompleted);
             Assert.True(lift.liftAnimator.GetBool("is_exit"));
             Assert.DoesNotContain("[scene]", Run("wait 4"));
+            // The cover fades back in before the scene changes.
+            Assert.True(lift.blocker.GetComponent<SpriteRenderer>().color.a > 0.5f);
             Assert.Contains("[scene] ScenePreLevel", Run("wait 0.4"));
         }
     }

@@ -70,6 +70,8 @@ namespace Game.Tests
         public void AMementoCountRestartsWithAnotherAndIsCancelledByDeath()
         {
             Run("load SceneLevel1a\nwait 0.2\ntouch Memento_badge\nwait 1\ntouch Memento_mug\nwait 1");
+            // Only the mug's tick still plays.
+            Assert.Single(UnityEngine.Object.FindObjectsOfType<AudioSource>(), source => source.clip.name == "sfx_memento_tick" && source.isPlaying);
             Assert.False(Memento(0).isUnlocked);
             Assert.False(Memento(1).isUnlocked);
             Run("wait 0.6");
@@ -80,6 +82,11 @@ namespace Game.Tests
             Run("touch Obstacle_stapler/object\nwait 2.5\npress Jump\nwait 0.1\ntouch Memento_badge\nwait 0.5\ntouch Obstacle_stapler/object\nwait 3");
             Assert.False(Memento(0).isUnlocked);
             Assert.Null(Manager.mementoProcessing);
+
+            // The cancelled count's notice timer is stopped too, so it cannot hide the next count's notice.
+            Transform growl = RIPGUIManager.Instance.screenGrowl.growlMemento.transform;
+            Run("press Jump\nwait 0.1\ntouch Memento_badge\nwait 4.5");
+            Assert.True(growl.localPosition.x > -1f);
         }
 
         [Fact]

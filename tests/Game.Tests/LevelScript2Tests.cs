@@ -153,8 +153,11 @@ namespace Game.Tests
             // The camel rests as its standby object, runs, and ends as its finish object.
             MovingObstacle camel = level.obstacleCamel;
             Assert.True(camel.standbyOtherObject.activeSelf && !camel.obstacleObject.gameObject.activeSelf);
+            // With no spin, it turns toward its finish object's angle as it goes along its path.
+            camel.finishOtherObject.transform.eulerAngles = new Vector3(0, 0, 90);
             Run("send obstacleCamel SensorTriggered\nsend Level SensorRemovedPlatformTouched\nwait 1");
             Assert.True(camel.obstacleObject.gameObject.activeSelf && !camel.standbyOtherObject.activeSelf);
+            Assert.InRange(camel.obstacleObject.transform.eulerAngles.z, 30f, 60f);
             Run("wait 7.1");
             Assert.True(camel.finishOtherObject.activeSelf && !camel.obstacleObject.gameObject.activeSelf);
             Assert.Equal(52f, camel.finishOtherObject.transform.position.x, 3);

@@ -84,9 +84,8 @@ namespace Game.Tests
             Assert.Equal(y - 0.8f, Player.transform.position.y, 2);
             Assert.False(Find<Level1b>("Level").block.activeSelf);
 
-            string printed = Run("send Level SensorFinishTriggered\nwait 0.3\nshow");
+            string printed = Run("send Level SensorFinishTriggered\nwait 0.3\nshow\nwait 1.2");
             Assert.Contains("Not that bad...", printed);
-            printed = Run("send Level StartCoroutine LoadNextLevel\nwait 1.5");
             Assert.Contains("[scene] SceneLoading", printed);
             Assert.Contains("[scene] SceneLevel1c", printed);
         }

@@ -144,5 +144,17 @@ namespace Game.Tests
             Assert.Equal(1, Globals.currentLevelIndex);
             Assert.DoesNotContain("Exception", output.ToString());
         }
+
+        [Fact]
+        public void AnotherMarkerWalkStopsTheOneRunning()
+        {
+            Globals.currentLevelIndex = 0;
+            Globals.nextSceneName = "SceneLevel1b";
+            Run("load SceneLoadingLevel\nwait 0.1");
+            MapLevels map = Object.FindObjectOfType<SceneLoadingLevel>().map;
+            map.AnimateLevel(0, 0);
+            Run("wait 1.5");
+            Assert.Equal((Vector2)map.map.levels[0].path[0].position, (Vector2)map.icon.transform.position);
+        }
     }
 }

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Threading.Tasks;
 using MoreMountains.CorgiEngine;
 using UnityEngine;
 using Xunit;
@@ -85,6 +87,20 @@ namespace Game.Tests
             Assert.True(minY >= 1.7f && maxY <= 2.3f && maxY - minY > 0.05f);
             Assert.True(minA >= 0.3f && maxA <= 1f && maxA - minA > 0.05f);
             Assert.NotEqual(start, shape.position);
+        }
+
+        [Fact]
+        public void ABackgroundShapeWithEqualAlphaLimitsLeavesTheGameRunning()
+        {
+            Run("load SceneMap\nwait 0.1");
+            GameObject still = new GameObject("still", typeof(SpriteRenderer));
+            AbstractBackground background = still.AddComponent<AbstractBackground>();
+            AbstractBackground.AbstractBackgroundObject shape = new AbstractBackground.AbstractBackgroundObject();
+            shape.obj = still;
+            shape.alphaMin = shape.alphaMax = 0.5f;
+            background.objects = new List<AbstractBackground.AbstractBackgroundObject> { shape };
+            Assert.True(Task.Run(() => Run("wait 0.5")).Wait(10000));
+            Assert.Equal(0.5f, still.GetComponent<SpriteRenderer>().color.a);
         }
 
         [Fact]
