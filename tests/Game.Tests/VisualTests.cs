@@ -90,7 +90,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ABackgroundShapeWithEqualAlphaLimitsLeavesTheGameRunning()
+        public async Task ABackgroundShapeWithEqualAlphaLimitsLeavesTheGameRunning()
         {
             Run("load SceneMap\nwait 0.1");
             GameObject still = new GameObject("still", typeof(SpriteRenderer));
@@ -99,7 +99,8 @@ namespace Game.Tests
             shape.obj = still;
             shape.alphaMin = shape.alphaMax = 0.5f;
             background.objects = new List<AbstractBackground.AbstractBackgroundObject> { shape };
-            Assert.True(Task.Run(() => Run("wait 0.5")).Wait(10000));
+            Task run = Task.Run(() => Run("wait 0.5"));
+            Assert.Same(run, await Task.WhenAny(run, Task.Delay(10000)));
             Assert.Equal(0.5f, still.GetComponent<SpriteRenderer>().color.a);
         }
 
