@@ -196,8 +196,8 @@ public class DataManager : PersistentSingleton<DataManager> {
     /// returns 0 when none is beaten.
     /// </summary>
     public int GetStageMaxLevelIndex(StageData stage) {
-        int lastIndex = stage.levels.Count;
-        for (int i = lastIndex - 1; i >= 0; i--) {
+        int levelCount = stage.levels.Count;
+        for (int i = levelCount - 1; i >= 0; i--) {
             if (stage.levels[i].isBeaten) {
                 return i + 1;
             }
@@ -276,60 +276,60 @@ public class DataManager : PersistentSingleton<DataManager> {
                 // A missing "playerData" object is passed on as null, so the exception handler
                 // returns false.
                 playerData.SetSaveDatum(save.GetObject("playerData"));
-                JSONObject pickupListSave;
-                pickupListSave = save.GetObject("mementos");
-                if (pickupListSave != null) {
+                JSONObject groupSave;
+                groupSave = save.GetObject("mementos");
+                if (groupSave != null) {
                     foreach (MementoData data in mementos) {
-                        if (pickupListSave.ContainsKey(data.id)) {
-                            data.SetSaveDatum(pickupListSave.GetObject(data.id));
+                        if (groupSave.ContainsKey(data.id)) {
+                            data.SetSaveDatum(groupSave.GetObject(data.id));
                         }
                     }
                 }
-                pickupListSave = save.GetObject("obstacles");
-                if (pickupListSave != null) {
+                groupSave = save.GetObject("obstacles");
+                if (groupSave != null) {
                     foreach (ObstacleData data in obstacles) {
-                        if (pickupListSave.ContainsKey(data.id)) {
-                            data.SetSaveDatum(pickupListSave.GetObject(data.id));
+                        if (groupSave.ContainsKey(data.id)) {
+                            data.SetSaveDatum(groupSave.GetObject(data.id));
                         }
                     }
                 }
-                pickupListSave = save.GetObject("levels");
-                if (pickupListSave != null) {
+                groupSave = save.GetObject("levels");
+                if (groupSave != null) {
                     foreach (LevelData data in levels) {
-                        if (pickupListSave.ContainsKey(data.id)) {
-                            data.SetSaveDatum(pickupListSave.GetObject(data.id));
+                        if (groupSave.ContainsKey(data.id)) {
+                            data.SetSaveDatum(groupSave.GetObject(data.id));
                         }
                     }
                 }
-                pickupListSave = save.GetObject("achievements");
-                if (pickupListSave != null) {
+                groupSave = save.GetObject("achievements");
+                if (groupSave != null) {
                     foreach (AchievementData data in achievements) {
-                        if (pickupListSave.ContainsKey(data.id)) {
-                            data.SetSaveDatum(pickupListSave.GetObject(data.id));
+                        if (groupSave.ContainsKey(data.id)) {
+                            data.SetSaveDatum(groupSave.GetObject(data.id));
                         }
                     }
                 }
-                pickupListSave = save.GetObject("stages");
-                if (pickupListSave != null) {
+                groupSave = save.GetObject("stages");
+                if (groupSave != null) {
                     foreach (StageData data in stages) {
-                        if (pickupListSave.ContainsKey(data.id)) {
-                            data.SetSaveDatum(pickupListSave.GetObject(data.id));
+                        if (groupSave.ContainsKey(data.id)) {
+                            data.SetSaveDatum(groupSave.GetObject(data.id));
                         }
                     }
                 }
-                pickupListSave = save.GetObject("talents");
-                if (pickupListSave != null) {
+                groupSave = save.GetObject("talents");
+                if (groupSave != null) {
                     foreach (TalentData data in talents) {
-                        if (pickupListSave.ContainsKey(data.id)) {
-                            data.SetSaveDatum(pickupListSave.GetObject(data.id));
+                        if (groupSave.ContainsKey(data.id)) {
+                            data.SetSaveDatum(groupSave.GetObject(data.id));
                         }
                     }
                 }
-                pickupListSave = save.GetObject("memos");
-                if (pickupListSave != null) {
+                groupSave = save.GetObject("memos");
+                if (groupSave != null) {
                     foreach (MemoData data in memos) {
-                        if (pickupListSave.ContainsKey(data.id)) {
-                            data.SetSaveDatum(pickupListSave.GetObject(data.id));
+                        if (groupSave.ContainsKey(data.id)) {
+                            data.SetSaveDatum(groupSave.GetObject(data.id));
                         }
                     }
                 }
@@ -356,82 +356,82 @@ public class DataManager : PersistentSingleton<DataManager> {
 
         save.Add("playerData", playerDataSave);
 
-        JSONObject pickupListSave = new JSONObject();
+        JSONObject groupSave = new JSONObject();
         foreach (MementoData p in mementos) {
             JSONObject saveDatum = p.GetDatum();
-            if (pickupListSave.ContainsKey(p.id)) {
+            if (groupSave.ContainsKey(p.id)) {
                 Debug.LogError("duplicated memento's id!");
             } else {
-                pickupListSave.Add(p.id, saveDatum);
+                groupSave.Add(p.id, saveDatum);
             }
         }
-        save.Add("mementos", pickupListSave);
+        save.Add("mementos", groupSave);
 
-        pickupListSave = new JSONObject();
+        groupSave = new JSONObject();
         foreach (ObstacleData p in obstacles) {
             JSONObject saveDatum = p.GetDatum();
-            if (pickupListSave.ContainsKey(p.id)) {
+            if (groupSave.ContainsKey(p.id)) {
                 Debug.LogError("duplicated obstacle's id!");
             } else {
-                pickupListSave.Add(p.id, saveDatum);
+                groupSave.Add(p.id, saveDatum);
             }
         }
-        save.Add("obstacles", pickupListSave);
+        save.Add("obstacles", groupSave);
 
-        pickupListSave = new JSONObject();
+        groupSave = new JSONObject();
         foreach (LevelData p in levels) {
             JSONObject saveDatum = p.GetDatum();
-            if (pickupListSave.ContainsKey(p.id)) {
+            if (groupSave.ContainsKey(p.id)) {
                 Debug.LogError("duplicated level's id!");
             } else {
-                pickupListSave.Add(p.id, saveDatum);
+                groupSave.Add(p.id, saveDatum);
             }
         }
-        save.Add("levels", pickupListSave);
+        save.Add("levels", groupSave);
 
-        pickupListSave = new JSONObject();
+        groupSave = new JSONObject();
         foreach (AchievementData p in achievements) {
             JSONObject saveDatum = p.GetDatum();
-            if (pickupListSave.ContainsKey(p.id)) {
+            if (groupSave.ContainsKey(p.id)) {
                 Debug.LogError("duplicated achievement's id!");
             } else {
-                pickupListSave.Add(p.id, saveDatum);
+                groupSave.Add(p.id, saveDatum);
             }
         }
-        save.Add("achievements", pickupListSave);
+        save.Add("achievements", groupSave);
 
-        pickupListSave = new JSONObject();
+        groupSave = new JSONObject();
         foreach (StageData p in stages) {
             JSONObject saveDatum = p.GetDatum();
-            if (pickupListSave.ContainsKey(p.id)) {
+            if (groupSave.ContainsKey(p.id)) {
                 Debug.LogError("duplicated stage's id!");
             } else {
-                pickupListSave.Add(p.id, saveDatum);
+                groupSave.Add(p.id, saveDatum);
             }
         }
-        save.Add("stages", pickupListSave);
+        save.Add("stages", groupSave);
 
-		pickupListSave = new JSONObject();
+		groupSave = new JSONObject();
 		foreach (TalentData p in talents) {
 			JSONObject saveDatum = p.GetDatum();
-			if (pickupListSave.ContainsKey(p.id)) {
+			if (groupSave.ContainsKey(p.id)) {
 				Debug.LogError("duplicated talent's id!");
 			} else {
-					pickupListSave.Add(p.id, saveDatum);
+					groupSave.Add(p.id, saveDatum);
 			}
 		}
-		save.Add("talents", pickupListSave);
+		save.Add("talents", groupSave);
 
-		pickupListSave = new JSONObject();
+		groupSave = new JSONObject();
 		foreach (MemoData p in memos) {
 			JSONObject saveDatum = p.GetDatum();
-			if (pickupListSave.ContainsKey(p.id)) {
+			if (groupSave.ContainsKey(p.id)) {
 				Debug.LogError("duplicated memo's id!");
 			} else {
-				pickupListSave.Add(p.id, saveDatum);
+				groupSave.Add(p.id, saveDatum);
 			}
 		}
-		save.Add("memos", pickupListSave);
+		save.Add("memos", groupSave);
 
         Debug.Log(save.ToString());
         if (isFileTypeBinary) {
@@ -455,9 +455,9 @@ public class DataManager : PersistentSingleton<DataManager> {
         get {
             // Uses the last beaten level in the flattened list, so earlier unbeaten levels still
             // count.
-            int lastIndex = levels.Count;
+            int levelCount = levels.Count;
             int maxIndex = 0;
-            for (int i = lastIndex - 1; i >= 0; i--) {
+            for (int i = levelCount - 1; i >= 0; i--) {
                 if (levels[i].isBeaten) {
                     maxIndex = i + 1;
                     break;

@@ -113,10 +113,10 @@ public class Dialogue : MonoBehaviour {
             DialogueItem dialogueItem = dialogues[dialogueIndex];
             this.gameObject.SetActive(true);
             if (wrapTextLength > 0) {
-                int lastBreakIndex;
-                int length;
+                int maxNumChars;
+                int numLines;
                 // Only the wrapped text is used; the out values are discarded.
-                textString = StringUtil.WrapText(dialogueItem.text, wrapTextLength, out lastBreakIndex, out length);
+                textString = StringUtil.WrapText(dialogueItem.text, wrapTextLength, out maxNumChars, out numLines);
             } else {
                 textString = dialogueItem.text;
             }

@@ -86,8 +86,8 @@ public class Level1d : Level {
         StopCoroutine("FallingPipes_Falling");
         camera.Shake(Vector3.zero);
 
-        ParticleSystem.EmissionModule emmissionModule = fallingPipesDust.emission;
-        emmissionModule.enabled = false;
+        ParticleSystem.EmissionModule emissionModule = fallingPipesDust.emission;
+        emissionModule.enabled = false;
 
         isBossMode = false;
         isBossMirrorMoving = false;
@@ -177,8 +177,8 @@ public class Level1d : Level {
     private IEnumerator FallingPipes_Falling() {
         float delay = 0.3f;
 
-        ParticleSystem.EmissionModule emmissionModule = fallingPipesDust.emission;
-        emmissionModule.enabled = true;
+        ParticleSystem.EmissionModule emissionModule = fallingPipesDust.emission;
+        emissionModule.enabled = true;
 
         for(int i = 0; i < fallingPipes.Count; i++) {
             fallingPipes[i].SensorTriggered();
@@ -197,7 +197,7 @@ public class Level1d : Level {
 
         yield return new WaitForSeconds(0.5f);
 
-        emmissionModule.enabled = false;
+        emissionModule.enabled = false;
     }
 
     public void SensorBossGateTriggered() {
@@ -354,23 +354,23 @@ public class Level1d : Level {
     private IEnumerator Boss_Game() {
         // Each entry is one charge: the number of one-second pulses before it strikes. The array
         // length also sets the health-bar steps, so there are three hits from full to zero.
-        int[] bossLines = new int[]{7, 4, 2};
+        int[] bossPulseCounts = new int[]{7, 4, 2};
         float[] bossSpeeds = new float[]{40f, 40f, 40f};
 
-        int line;
+        int pulseCount;
         float speed;
         float dir = 1;
 
         isBossMode = true;
         bossBound.SetActive(true);
         bossInitialDistance = Mathf.Abs(boss.transform.position.x - player.transform.position.x);
-        bossInitialDistanceY = Mathf.Abs(0.95f);
+        bossInitialDistanceY = 0.95f;
        
-        for(int step = 0; step < bossLines.Length; step++) {
+        for(int step = 0; step < bossPulseCounts.Length; step++) {
             Vector3 newPosition;
             Vector2 destination;
 
-            line = bossLines[step];
+            pulseCount = bossPulseCounts[step];
             speed = bossSpeeds[step];
 
             // Charges alternate direction, starting leftward (-1) on step 0.
@@ -438,7 +438,7 @@ public class Level1d : Level {
 
             isBossMirrorMoving = true;
 
-            for(int i = 0; i < line; i++) {
+            for(int i = 0; i < pulseCount; i++) {
                 yield return new WaitForSeconds(1);
                 boss.GetComponent<BossMinotaur>().Pulse();
             }
@@ -469,7 +469,7 @@ public class Level1d : Level {
                         SoundManager.PlaySFX("sfx_boss_crash");
                         // Health drops to (3 - step - 1)/3 on each crash: 2/3, then 1/3, then 0.
                         // isCrashed keeps it to one drop per charge.
-                        RIPGUIManager.Instance.GUI.healthBar.SetValue((float)(bossLines.Length - step - 1)/ bossLines.Length, true);
+                        RIPGUIManager.Instance.GUI.healthBar.SetValue((float)(bossPulseCounts.Length - step - 1)/ bossPulseCounts.Length, true);
                         camera.Shake(new Vector3(0.5f, 0.5f, 1f));
                     }
                 }

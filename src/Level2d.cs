@@ -327,31 +327,31 @@ public class Level2d : Level
 	{
 		// The show times are made cumulative below, so platform i appears at 2·i s (0, 2, 4 … 20
 		// s). Each platform hides after its own hide duration, which shortens from 2 s to 1.5 s.
-		// The arrays and flags hold 11 entries, so the platforms list must not exceed 11.
+		// The arrays hold 11 entries, so the platforms list must not exceed 11.
 		float[] showDurations = { 0f, 2f, 2f, 2f, 2f, 2f, 2f, 2f, 2f, 2f, 2f };
 		float[] hideDurations = { 2f, 1.9f, 1.8f, 1.7f, 1.6f, 1.5f, 1.5f, 1.5f, 1.5f, 1.5f, 1.5f };
-		bool[] flags = new bool[11];
+		bool[] isShown = new bool[11];
 
 		for (var i = 1; i < showDurations.Length; i++)
 		{
 			showDurations[i] += showDurations[i - 1];
 		}
 
-		float duration = 0f;
+		float elapsedTime = 0f;
 
 		while (true)
 		{
 			// Time advances by fixedDeltaTime per WaitForFixedUpdate, so the schedule follows
 			// physics steps.
-			duration += Time.fixedDeltaTime;
+			elapsedTime += Time.fixedDeltaTime;
 
 			var isFinished = true;
 
 			for (var i = 0; i < platforms.Count; i++)
 			{
-				if (!flags[i] && duration >= showDurations[i])
+				if (!isShown[i] && elapsedTime >= showDurations[i])
 				{
-					flags[i] = true;
+					isShown[i] = true;
 
 					platforms[i].Show();
 					HidePlatform(platforms[i], hideDurations[i]);
@@ -364,7 +364,7 @@ public class Level2d : Level
 
 				// isFinished is false once any platform has been shown, so this loop never exits
 				// on its own. Only StopAllCoroutines ends it.
-				if (flags[i])
+				if (isShown[i])
 					isFinished = false;
 			}
 
@@ -577,7 +577,7 @@ public class Level2d : Level
 				{
 					if (bridges[bombPatterns[i, j]].activeSelf)
 					{
-						CreateBrigdeHit(bridges[bombPatterns[i, j]], bombPatterns[i, j]);
+						CreateBridgeHit(bridges[bombPatterns[i, j]], bombPatterns[i, j]);
 					}
 
 					bridges[bombPatterns[i, j]].SetActive(false);
@@ -615,7 +615,7 @@ public class Level2d : Level
 		HideProjectile(bomb);
 	}
 
-	private void CreateBrigdeHit(GameObject bridge, int index)
+	private void CreateBridgeHit(GameObject bridge, int index)
 	{
 		// Even plank indices use the dark debris and odd indices use the light debris, matching
 		// the alternating plank colours.

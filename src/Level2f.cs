@@ -65,11 +65,11 @@ public class Level2f : Level {
     IEnumerator ZoomOutSceneCo() {
         // 637 steps (0 to 636 inclusive), one per fixed update; at the default 0.02 s fixed step
         // that is about 12.7 s to double the zoom from 8.1 to 16.2.
-        int totalTime = Mathf.FloorToInt(636f);
-        for (int i = 0; i <= totalTime; i++) {
-            float elapsedValue = Mathf.Lerp(8.1f, 16.2f, (float)i / (float)totalTime);
-            this.camera.MaximumZoom = elapsedValue;
-            this.camera.MinimumZoom = elapsedValue;
+        int lastStep = 636;
+        for (int i = 0; i <= lastStep; i++) {
+            float zoom = Mathf.Lerp(8.1f, 16.2f, (float)i / lastStep);
+            this.camera.MaximumZoom = zoom;
+            this.camera.MinimumZoom = zoom;
             yield return new WaitForFixedUpdate();
         }
         yield break;

@@ -45,10 +45,10 @@ public class MenuSelector : MonoBehaviour {
 
         bool isUp = false;
         bool isDown = false;
-        float scrollWheelValue = CrossPlatformInputManager.GetAxis("Vertical");
+        float axisValue = CrossPlatformInputManager.GetAxis("Vertical");
 
-        isUp = (Mathf.Abs(scrollWheelValue) > inputAxisThreshold && scrollWheelValue > 0) || Input.GetKeyDown(KeyCode.UpArrow);
-        isDown = (Mathf.Abs(scrollWheelValue) > inputAxisThreshold && scrollWheelValue < 0) || Input.GetKeyDown(KeyCode.DownArrow);
+        isUp = (Mathf.Abs(axisValue) > inputAxisThreshold && axisValue > 0) || Input.GetKeyDown(KeyCode.UpArrow);
+        isDown = (Mathf.Abs(axisValue) > inputAxisThreshold && axisValue < 0) || Input.GetKeyDown(KeyCode.DownArrow);
 
         if (isUp)
         {

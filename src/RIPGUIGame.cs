@@ -97,12 +97,12 @@ public class RIPGUIGame : RIPGUI {
         System.TimeSpan t = System.TimeSpan.FromSeconds(duration);
 
         // Pads minutes and seconds to two digits, e.g. 65 s gives "01:05".
-        string t1 = Mathf.FloorToInt(t.Minutes / 10) + string.Empty + t.Minutes % 10 + ":" + Mathf.FloorToInt(t.Seconds / 10) + t.Seconds % 10 + string.Empty;
+        string timeText = Mathf.FloorToInt(t.Minutes / 10) + string.Empty + t.Minutes % 10 + ":" + Mathf.FloorToInt(t.Seconds / 10) + t.Seconds % 10 + string.Empty;
         // From one hour on an "hh:" prefix is added; whole days are not shown.
         if (t.TotalMinutes >= 60) {
-            t1 = Mathf.FloorToInt(t.Hours / 10) + string.Empty + t.Hours % 10 + ":" + t1;
+            timeText = Mathf.FloorToInt(t.Hours / 10) + string.Empty + t.Hours % 10 + ":" + timeText;
         }
-        textTimer.text = t1;
+        textTimer.text = timeText;
 
         // Always three digits of milliseconds, e.g. 7 ms gives ".007".
         textTimerMs.text = "." + Mathf.FloorToInt(t.Milliseconds / 100) + Mathf.FloorToInt(t.Milliseconds % 100 / 10) + t.Milliseconds % 10;

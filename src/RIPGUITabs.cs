@@ -40,11 +40,11 @@ public class RIPGUITabs : RIPGUI {
             bool useGamepad = false;
             // Without an input manager, any connected joystick name counts as gamepad input.
             if (inputManager == null) {
-                string name = string.Empty;
+                string joystickNames = string.Empty;
                 for (int i = 0; i < Input.GetJoystickNames().Length; i++) {
-                    name += Input.GetJoystickNames()[i];
+                    joystickNames += Input.GetJoystickNames()[i];
                 }
-                useGamepad = name.Length > 0;
+                useGamepad = joystickNames.Length > 0;
             }
             else {
                 useGamepad = inputManager.inputType == RIPInputManager.InputType.Gamepad;

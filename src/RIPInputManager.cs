@@ -52,15 +52,13 @@ public class RIPInputManager : PersistentSingleton<RIPInputManager>
     {
         // Gamepad is chosen only when some joystick name has characters, e.g. names {"", ""} join
         // to "" and give Keyboard.
-        string[] joysticks = Input.GetJoystickNames();
-
-        string result = string.Empty;
+        string joystickNames = string.Empty;
         for (int index = 0; index < Input.GetJoystickNames().Length; index++)
         {
-            result += Input.GetJoystickNames()[index];
+            joystickNames += Input.GetJoystickNames()[index];
         }
 
-        if (result.Length > 0)
+        if (joystickNames.Length > 0)
         {
             inputType = InputType.Gamepad;
         }

@@ -19,15 +19,14 @@ public class RIPMapInputManager: RIPInputManager {
     protected virtual void Update()
     {
         // Check whether it's Gamepad or Keyboard.
-        string[] names = Input.GetJoystickNames();
-        string joystick = string.Empty;
+        string joystickNames = string.Empty;
 
         // Any connected joystick name, even one from a single entry, makes this frame count as
         // gamepad input; an empty list means keyboard.
         for (int x = 0; x < Input.GetJoystickNames().Length; x++)
-            joystick += Input.GetJoystickNames()[x];
+            joystickNames += Input.GetJoystickNames()[x];
 
-        if (joystick.Length > 0)
+        if (joystickNames.Length > 0)
             inputType = InputType.Gamepad;
         else
             inputType = InputType.Keyboard;

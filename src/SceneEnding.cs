@@ -53,21 +53,21 @@ public class SceneEnding : MonoBehaviour
         stampNewRecord.SetActive(false);
         blocker.SetActive(true);
         
-        List<Sprite> snapshots_ = new List<Sprite>();
+        List<Sprite> snapshotPool = new List<Sprite>();
         for (int i = 0; i < stage.levels.Count; i++) {
             if (stage.levels[i].snapshot != null) {
-                snapshots_.Add(stage.levels[i].snapshot);
+                snapshotPool.Add(stage.levels[i].snapshot);
             }
         }
-        int n = 0;
+        int snapshotIndex = 0;
         // Only as many frames as both lists allow are filled; with fewer snapshots than frames,
         // the leftover frames are hidden below.
-        int count = Mathf.Min(snapshots.Count, snapshots_.Count);
+        int count = Mathf.Min(snapshots.Count, snapshotPool.Count);
         for (int i = 0; i < count; i++) {
             // Drawing and removing from the pool means no snapshot appears twice.
-            n = Random.Range(0, snapshots_.Count);
-            snapshots[i].sprite = snapshots_[n];
-            snapshots_.RemoveAt(n);
+            snapshotIndex = Random.Range(0, snapshotPool.Count);
+            snapshots[i].sprite = snapshotPool[snapshotIndex];
+            snapshotPool.RemoveAt(snapshotIndex);
         }
         for (int i = count; i < snapshots.Count; i++) {
             snapshots[i].gameObject.SetActive(false);
@@ -83,11 +83,11 @@ public class SceneEnding : MonoBehaviour
         badges = new List<SceneEndingBadge>();
         badges.Add(badge);
         for (int i = 1; i < stage.achievements.Count; i++) {
-            var _badge = badge.Spawn(badge.transform.parent);
+            var badgeClone = badge.Spawn(badge.transform.parent);
             // Each clone steps 1.35 right and odd slots drop 0.5, giving a zigzag row: slot 3 sits
             // at x + 4.05, y - 0.5.
-            _badge.transform.localPosition = new Vector2(badge.transform.localPosition.x + i * 1.35f, badge.transform.localPosition.y + (i % 2 > 0 ? -0.5f : 0));
-            badges.Add(_badge);
+            badgeClone.transform.localPosition = new Vector2(badge.transform.localPosition.x + i * 1.35f, badge.transform.localPosition.y + (i % 2 > 0 ? -0.5f : 0));
+            badges.Add(badgeClone);
         }
         for (int i = 0; i < stage.achievements.Count; i++) {
             badges[i].achievement = stage.achievements[i];
@@ -212,15 +212,15 @@ public class SceneEnding : MonoBehaviour
         resultTitle.gameObject.SetActive(true);
         iTween.ScaleTo(resultTitle.gameObject, iTween.Hash("x", 1f, "y", 1f, "time", 0.05f, "easetype", iTween.EaseType.easeInQuad, "ignoretimescale", true));
         // show stats
-        int step = 40;
+        int numSteps = 40;
         int death;
         float seconds;
         string timer;
         // 40 steps, one per fixed update, scale deaths and time linearly: step 20 of 60s shows
         // 00:30.000.
-        for (int i = 1; i <= step; i++) {
-            seconds = (i / (float) step) * Globals.gameTimer;
-            death = Mathf.RoundToInt((i / (float) step) * Globals.numDeath);
+        for (int i = 1; i <= numSteps; i++) {
+            seconds = (i / (float) numSteps) * Globals.gameTimer;
+            death = Mathf.RoundToInt((i / (float) numSteps) * Globals.numDeath);
             textDeath.text = death.ToString();
             System.TimeSpan ts = System.TimeSpan.FromSeconds(seconds);
             // Each field is written as two digits by tens and units; hours are prefixed only from

@@ -172,9 +172,9 @@ public class SceneMainMenu : MonoBehaviour
     public void MenuContinueSelected()
     {
         // LoadData returning false shows the data-error popup instead of entering the map.
-        bool confirm = PersistentSingleton<DataManager>.Instance.LoadData();
-        Debug.Log(confirm);
-        if (confirm) {
+        bool isLoaded = PersistentSingleton<DataManager>.Instance.LoadData();
+        Debug.Log(isLoaded);
+        if (isLoaded) {
             SceneManager.LoadScene("SceneMap");
         } else {
             ShowInfoDataError();

@@ -192,22 +192,22 @@ public class SceneMapStage : MonoBehaviour
         Vector2 transformPosition = transform.position;
         // The target can be up to 1 away but is clamped into the 0.3 range, so targets often sit
         // on an edge.
-        float position = transformPosition.y + Random.Range(-1.0f, 1.0f);
-        float position0 = transformPosition.y;
+        float targetY = transformPosition.y + Random.Range(-1.0f, 1.0f);
+        float startY = transformPosition.y;
 
-        if (position < positionMinY)
-            position = positionMinY;
+        if (targetY < positionMinY)
+            targetY = positionMinY;
 
-        if (position > positionMaxY)
-            position = positionMaxY;
+        if (targetY > positionMaxY)
+            targetY = positionMaxY;
 
         // Calc time to lerp.
-        float time = Mathf.Abs(position - transformPosition.y) / positionChangeSpeed;
+        float time = Mathf.Abs(targetY - transformPosition.y) / positionChangeSpeed;
 
         float elapsedTime = 0;
         while (elapsedTime < time)
         {
-            transformPosition.y = Mathf.Lerp(position0, position, (elapsedTime / time));
+            transformPosition.y = Mathf.Lerp(startY, targetY, (elapsedTime / time));
             transform.position = transformPosition;
             elapsedTime += Time.deltaTime;
             yield return new WaitForFixedUpdate();

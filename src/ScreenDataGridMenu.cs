@@ -67,7 +67,7 @@ public class ScreenDataGridMenu : MonoBehaviour {
 
 
         if (isEnabled) {
-            int state = currentItemIndex;
+            int targetIndex = currentItemIndex;
 
             // up: up key pressed
             // down: down key pressed
@@ -76,10 +76,10 @@ public class ScreenDataGridMenu : MonoBehaviour {
             bool up = false;
             bool down = false;
 
-            float v = CrossPlatformInputManager.GetAxis("Vertical");
+            float axisValue = CrossPlatformInputManager.GetAxis("Vertical");
             // An axis past 0.35 counts as held; keys only count on the frame they are pressed.
-            up = (Mathf.Abs(v) > inputAxisThreshold && v > 0) || Input.GetKeyDown(KeyCode.UpArrow);
-            down = (Mathf.Abs(v) > inputAxisThreshold && v < 0) || Input.GetKeyDown(KeyCode.DownArrow);
+            up = (Mathf.Abs(axisValue) > inputAxisThreshold && axisValue > 0) || Input.GetKeyDown(KeyCode.UpArrow);
+            down = (Mathf.Abs(axisValue) > inputAxisThreshold && axisValue < 0) || Input.GetKeyDown(KeyCode.DownArrow);
 
             if (up) {
                 // The state string blocks repeats until the input is released, so a held stick
@@ -87,8 +87,8 @@ public class ScreenDataGridMenu : MonoBehaviour {
                 if (stateVertical != "Up") {
                     stateVertical = "Up";
                     // Up stops on the top row instead of wrapping.
-                    if (state - NUM_ROW >= 0) {
-                        state -= NUM_ROW;
+                    if (targetIndex - NUM_ROW >= 0) {
+                        targetIndex -= NUM_ROW;
                     }
                     SoundManager.PlaySFX("sfx_ui_click_1");
                 }
@@ -97,7 +97,7 @@ public class ScreenDataGridMenu : MonoBehaviour {
                 if (stateVertical != "Down") {
                     stateVertical = "Down";
                     // Down is not bounded here; SelectItem clamps to the last item.
-                    state += NUM_ROW;
+                    targetIndex += NUM_ROW;
                     SoundManager.PlaySFX("sfx_ui_click_1");
                 }
             }
@@ -108,22 +108,22 @@ public class ScreenDataGridMenu : MonoBehaviour {
             bool left = false;
             bool right = false;
 
-            v = CrossPlatformInputManager.GetAxis("Horizontal");
-            left = (Mathf.Abs(v) > inputAxisThreshold && v < 0) || Input.GetKeyDown(KeyCode.LeftArrow);
-            right = (Mathf.Abs(v) > inputAxisThreshold && v > 0) || Input.GetKeyDown(KeyCode.RightArrow);
+            axisValue = CrossPlatformInputManager.GetAxis("Horizontal");
+            left = (Mathf.Abs(axisValue) > inputAxisThreshold && axisValue < 0) || Input.GetKeyDown(KeyCode.LeftArrow);
+            right = (Mathf.Abs(axisValue) > inputAxisThreshold && axisValue > 0) || Input.GetKeyDown(KeyCode.RightArrow);
 
             if (left) {
                 if (stateHorizontal != "Left") {
                     stateHorizontal = "Left";
                     // Left and right step linearly, so they wrap across row ends.
-                    state--;
+                    targetIndex--;
                     SoundManager.PlaySFX("sfx_ui_click_1");
                 }
             }
             else if (right) {
                 if (stateHorizontal != "Right") {
                     stateHorizontal = "Right";
-                    state++;
+                    targetIndex++;
                     SoundManager.PlaySFX("sfx_ui_click_1");
                 }
             }
@@ -131,8 +131,8 @@ public class ScreenDataGridMenu : MonoBehaviour {
                 stateHorizontal = string.Empty;
             }
 
-            if (state != currentItemIndex) {
-                SelectItem(state);
+            if (targetIndex != currentItemIndex) {
+                SelectItem(targetIndex);
             }
         }
 	}
@@ -180,9 +180,9 @@ public class ScreenDataGridMenu : MonoBehaviour {
         }
 
         // Scroll range rounded up to whole rows: 42 items on 30 cells gives 15.
-        int x = Mathf.CeilToInt((data.Count - menuItems.Count) / (float)NUM_ROW) * NUM_ROW;
+        int scrollRange = Mathf.CeilToInt((data.Count - menuItems.Count) / (float)NUM_ROW) * NUM_ROW;
         // The knob moves from 0 down to -4 as the offset goes from 0 to that range.
-        scrollBarKnob.transform.localPosition = new Vector2(0, (x > 0) ? ((float)offsetItemIndex / x) * -4 : 0);
+        scrollBarKnob.transform.localPosition = new Vector2(0, (scrollRange > 0) ? ((float)offsetItemIndex / scrollRange) * -4 : 0);
     }
 
     public void SelectItem(int index) {

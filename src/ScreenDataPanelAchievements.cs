@@ -77,10 +77,10 @@ public class ScreenDataPanelAchievements : ScreenDataPanel {
 			itemIcon.sprite = achievement.image;
 			itemTitle.text = achievement.name;
 
-			int headIndex;
-			int tailIndex;
-			// The wrap width is 35 characters. The head and tail outputs are not used here.
-			itemDescription.text = StringUtil.WrapText(achievement.description, 35, out headIndex, out tailIndex);
+			int maxNumChars;
+			int numLines;
+			// The wrap width is 35 characters. The line outputs are not used here.
+			itemDescription.text = StringUtil.WrapText(achievement.description, 35, out maxNumChars, out numLines);
 		} else {
 			itemIcon.sprite = spriteItemIconDefault;
 			itemTitle.text = "????";

@@ -86,9 +86,9 @@ public class ScreenDataPanelMemento : ScreenDataPanel {
 			itemIcon.sprite = memento.image;
 			itemTitle.text = memento.name;
 
-			int headIndex;
-			int tailIndex;
-			itemDescription.text = StringUtil.WrapText(memento.description, 35, out headIndex, out tailIndex);
+			int maxNumChars;
+			int numLines;
+			itemDescription.text = StringUtil.WrapText(memento.description, 35, out maxNumChars, out numLines);
 		} else {
 			itemIcon.sprite = spriteItemIconDefault;
 			itemTitle.text = "????";

@@ -67,10 +67,10 @@ public class ScreenDataPanelMemo : ScreenDataPanel {
 		if (memo != null && memo.isUnlocked) {
 			itemTitle.text = memo.name;
 
-			int headIndex;
-			int tailIndex;
+			int maxNumChars;
+			int numLines;
 			// Memos wrap at 40 characters, which is wider than the other tabs.
-			itemDescription.text = StringUtil.WrapText(memo.description, 40, out headIndex, out tailIndex);
+			itemDescription.text = StringUtil.WrapText(memo.description, 40, out maxNumChars, out numLines);
 		} else {
 			itemTitle.text = "????";
 			itemDescription.text = "???? ???? ????";

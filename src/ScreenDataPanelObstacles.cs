@@ -68,9 +68,9 @@ public class ScreenDataPanelObstacles : ScreenDataPanel {
 			itemIcon.sprite = obstacle.image;
 			itemTitle.text = obstacle.name;
 
-			int headIndex;
-			int tailIndex;
-			itemDescription.text = StringUtil.WrapText(obstacle.description, 35, out headIndex, out tailIndex);
+			int maxNumChars;
+			int numLines;
+			itemDescription.text = StringUtil.WrapText(obstacle.description, 35, out maxNumChars, out numLines);
 		} else {
 			itemIcon.sprite = spriteItemIconDefault;
 			itemTitle.text = "????";

@@ -42,8 +42,8 @@ public class ScreenDead : RIPGUI {
 		
 		// The born year is the current year minus 27, or minus 28 if the fixed month and day have
 		// not come yet this year.
-		DateTime testerDate = new DateTime(DateTime.Now.Year, birthMonth, birthDay);
-		if (DateTime.Compare(now, testerDate) < 0) {
+		DateTime birthdayThisYear = new DateTime(DateTime.Now.Year, birthMonth, birthDay);
+		if (DateTime.Compare(now, birthdayThisYear) < 0) {
 			birthYear = (DateTime.Now.Year - 27 - 1);
 		} else {
 			birthYear = DateTime.Now.Year - 27;

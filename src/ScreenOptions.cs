@@ -15,7 +15,6 @@ public class ScreenOptions : RIPGUITabs {
 
 	public override void Update () {
 		if (isShown) {
-			string[] names = Input.GetJoystickNames();
 			string controllerString = "";
 			// Any non-empty joystick name counts as a connected gamepad.
 			for (int x = 0; x < Input.GetJoystickNames().Length; x++) {

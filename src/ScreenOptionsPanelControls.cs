@@ -34,11 +34,11 @@ public class ScreenOptionsPanelControls : ScreenDataPanel {
 		if (isShown) {
 			bool left = false;
 			bool right = false;
-			float axisV = CrossPlatformInputManager.GetAxis("Horizontal");
+			float axisH = CrossPlatformInputManager.GetAxis("Horizontal");
 			
 			// Holding the input latches it, as in the list menu, so each push switches only once.
-			left = (Mathf.Abs(axisV) > inputAxisThreshold && axisV < 0) || Input.GetKeyDown(KeyCode.LeftArrow);
-			right = (Mathf.Abs(axisV) > inputAxisThreshold && axisV > 0) || Input.GetKeyDown(KeyCode.RightArrow);
+			left = (Mathf.Abs(axisH) > inputAxisThreshold && axisH < 0) || Input.GetKeyDown(KeyCode.LeftArrow);
+			right = (Mathf.Abs(axisH) > inputAxisThreshold && axisH > 0) || Input.GetKeyDown(KeyCode.RightArrow);
 
 			if (left) {
 				if (state != "Left") {
@@ -63,7 +63,6 @@ public class ScreenOptionsPanelControls : ScreenDataPanel {
 	public override void Show () {
 		base.Show();
 
-		string[] names = Input.GetJoystickNames();
 		string controllerString = "";
 		for (int x = 0; x < Input.GetJoystickNames().Length; x++) {
 			controllerString += Input.GetJoystickNames()[x];

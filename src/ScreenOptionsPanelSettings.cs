@@ -55,12 +55,12 @@ public class ScreenOptionsPanelSettings : ScreenDataPanel
 
             bool isUp = false;
             bool isDown = false;
-            float scrollWheelValue = CrossPlatformInputManager.GetAxis("Vertical");
+            float axisValue = CrossPlatformInputManager.GetAxis("Vertical");
 
             // The axis must exceed the threshold to count, so small stick drift does not move the
             // selection.
-            isUp = (Mathf.Abs(scrollWheelValue) > inputAxisThreshold && scrollWheelValue > 0) || Input.GetKeyDown(KeyCode.UpArrow);
-            isDown = (Mathf.Abs(scrollWheelValue) > inputAxisThreshold && scrollWheelValue < 0) || Input.GetKeyDown(KeyCode.DownArrow);
+            isUp = (Mathf.Abs(axisValue) > inputAxisThreshold && axisValue > 0) || Input.GetKeyDown(KeyCode.UpArrow);
+            isDown = (Mathf.Abs(axisValue) > inputAxisThreshold && axisValue < 0) || Input.GetKeyDown(KeyCode.DownArrow);
 
             if (isUp)
             {
@@ -92,10 +92,10 @@ public class ScreenOptionsPanelSettings : ScreenDataPanel
 
             bool isLeft = false;
             bool isRight = false;
-            scrollWheelValue = CrossPlatformInputManager.GetAxis("Horizontal");
+            axisValue = CrossPlatformInputManager.GetAxis("Horizontal");
 
-            isLeft = (Mathf.Abs(scrollWheelValue) > inputAxisThreshold && scrollWheelValue < 0) || Input.GetKeyDown(KeyCode.LeftArrow);
-            isRight = (Mathf.Abs(scrollWheelValue) > inputAxisThreshold && scrollWheelValue > 0) || Input.GetKeyDown(KeyCode.RightArrow);
+            isLeft = (Mathf.Abs(axisValue) > inputAxisThreshold && axisValue < 0) || Input.GetKeyDown(KeyCode.LeftArrow);
+            isRight = (Mathf.Abs(axisValue) > inputAxisThreshold && axisValue > 0) || Input.GetKeyDown(KeyCode.RightArrow);
             // Left and right are only debounced here; they change no setting.
             if (isLeft)
             {

@@ -112,10 +112,10 @@ public class ScreenSelectLevel : RIPGUI
 
             bool isUp = false;
             bool isDown = false;
-            float scrollWheelValue = CrossPlatformInputManager.GetAxis("Vertical");
+            float axisValue = CrossPlatformInputManager.GetAxis("Vertical");
 
-            isUp = (Mathf.Abs(scrollWheelValue) > inputAxisThreshold && scrollWheelValue > 0) || Input.GetKeyDown(KeyCode.UpArrow);
-            isDown = (Mathf.Abs(scrollWheelValue) > inputAxisThreshold && scrollWheelValue < 0) || Input.GetKeyDown(KeyCode.DownArrow);
+            isUp = (Mathf.Abs(axisValue) > inputAxisThreshold && axisValue > 0) || Input.GetKeyDown(KeyCode.UpArrow);
+            isDown = (Mathf.Abs(axisValue) > inputAxisThreshold && axisValue < 0) || Input.GetKeyDown(KeyCode.DownArrow);
 
             if (isUp)
             {
@@ -143,10 +143,10 @@ public class ScreenSelectLevel : RIPGUI
 
             bool isLeft = false;
             bool isRight = false;
-            scrollWheelValue = CrossPlatformInputManager.GetAxis("Horizontal");
+            axisValue = CrossPlatformInputManager.GetAxis("Horizontal");
 
-            isLeft = (Mathf.Abs(scrollWheelValue) > inputAxisThreshold && scrollWheelValue < 0) || Input.GetKeyDown(KeyCode.LeftArrow);
-            isRight = (Mathf.Abs(scrollWheelValue) > inputAxisThreshold && scrollWheelValue > 0) || Input.GetKeyDown(KeyCode.RightArrow);
+            isLeft = (Mathf.Abs(axisValue) > inputAxisThreshold && axisValue < 0) || Input.GetKeyDown(KeyCode.LeftArrow);
+            isRight = (Mathf.Abs(axisValue) > inputAxisThreshold && axisValue > 0) || Input.GetKeyDown(KeyCode.RightArrow);
             if (isLeft)
             {
                 if (stateHorizontal != "Left")
@@ -240,9 +240,9 @@ public class ScreenSelectLevel : RIPGUI
         string extension = level.timeHours < 12 ? "a.m." : "p.m.";
         // Hours run 0-23 as 12-hour with am/pm; 12 and 0 both show as 12, e.g. 14:05 becomes
         // "02:05 p.m.".
-        int hour1 = (level.timeHours + 11) % 12 + 1;
+        int hour = (level.timeHours + 11) % 12 + 1;
 
-        note.textTime.text = Mathf.FloorToInt(hour1 / 10) + string.Empty + hour1 % 10
+        note.textTime.text = Mathf.FloorToInt(hour / 10) + string.Empty + hour % 10
                             + ":" + level.timeMinutes.ToString("00") +" " + extension;
 
 

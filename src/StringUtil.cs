@@ -9,22 +9,22 @@ public class StringUtil
 	public static string WrapText(string text, int charWidth, out int pMaxNumChars, out int pNumLines) {
 		
 		string wrappedText = string.Empty;
-		string [] strings = text.Split (new[] {' ', '\t', '\n'});
+		string [] words = text.Split (new[] {' ', '\t', '\n'});
 		
 		// Starts at 1, even for empty text; each newline added later counts one more line.
 		int numLines = 1;
 		int maxNumChars = 0;
 		
-		var wrappedString = string.Empty;
-		for (int i = 0; i < strings.Length; i++)
+		var currentLine = string.Empty;
+		for (int i = 0; i < words.Length; i++)
 		{
-			if (wrappedString.Length > 0)
+			if (currentLine.Length > 0)
 			{
-				wrappedString += " ";
+				currentLine += " ";
 			}
-			wrappedString += strings[i];
+			currentLine += words[i];
 			
-			if (wrappedString.Length > charWidth || (i == strings.Length - 1 && wrappedString.Length > 0))
+			if (currentLine.Length > charWidth || (i == words.Length - 1 && currentLine.Length > 0))
 			{
 				if (wrappedText.Length > 0)
 				{
@@ -32,10 +32,10 @@ public class StringUtil
 					numLines++;
 				}
 				
-				maxNumChars = Mathf.Max(maxNumChars, wrappedString.Length);
-				wrappedText += wrappedString;
+				maxNumChars = Mathf.Max(maxNumChars, currentLine.Length);
+				wrappedText += currentLine;
 				
-				wrappedString = string.Empty;
+				currentLine = string.Empty;
 			}					
 		}
 
