@@ -466,7 +466,7 @@ public class DataManager : PersistentSingleton<DataManager> {
             // Fixed total, not levels.Count; with 45 levels and the 9th beaten last, the result is
             // 9/45 = 0.2. More than 45 levels can give a value above 1.
             int total = 45;
-            return (float)maxIndex / (float)total;
+            return (float)maxIndex / total;
         }
     }
 

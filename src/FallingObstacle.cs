@@ -99,9 +99,6 @@ public class FallingObstacle : Obstacle {
         }
         this.fallenObject.transform.position = this._fallenObjectInitialPosition;
         Vector2 destination = this.fallenObject.transform.position;
-        // Distance from start to landing height; negative when the landing spot is below the
-        // start.
-        float delta = destination.y - this._initialPosition.y;
         float speed = this.fallingSpeed;
         float fallingRotationSpeed = Random.Range(fallingRotationSpeedMin, fallingRotationSpeedMax);
         // Falls while above the landing height, so the landing object must sit lower than the

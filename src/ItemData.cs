@@ -15,11 +15,10 @@ public class ItemData : ScriptableObject {
     public bool isUnlocked;
 
     public virtual JSONObject GetDatum() {
-        JSONObject jsonObject = new JSONObject {
+        return new JSONObject {
             {"id", id},
             {"isUnlocked", isUnlocked}
         };
-        return jsonObject;
     }
 
     public virtual void SetSaveDatum (JSONObject datum) {

@@ -54,7 +54,6 @@ public class Level1b : Level {
         Vector2 position = player.transform.position;
 
         if(!player.isKilled) {
-            float speed = CrossPlatformInputManager.GetAxis("Horizontal");
             // Pulls the player down 0.8 units per second regardless of input; at 50 fixed steps a
             // second that is 0.016 per step.
             position.y -= 0.8f * Time.deltaTime;

@@ -73,10 +73,10 @@ public class Level2d : Level
 		// being deactivated.
 		for (var i = 0; i < 18; ++i)
 		{
-			var fire = ObjectPoolExtensions.Spawn(firePrefab, projectilesContainer, new Vector3(-100, -100, 0f));
+			var fire = firePrefab.Spawn(projectilesContainer, new Vector3(-100, -100, 0f));
 			firesPool.Add(fire);
 
-			var bomb = ObjectPoolExtensions.Spawn(bombPrefab, projectilesContainer, new Vector3(-100, -100, 0f));
+			var bomb = bombPrefab.Spawn(projectilesContainer, new Vector3(-100, -100, 0f));
 			bombsPool.Add(bomb);
 		}
 	}
@@ -427,7 +427,7 @@ public class Level2d : Level
 
 			snakeLeft.SetBool("doSpit", false);
 
-			launcher = ObjectPoolExtensions.Spawn(fireLaunchPrefab, projectilesContainer, snakeLeft.transform.FindChild("projectile").position);
+			launcher = fireLaunchPrefab.Spawn(projectilesContainer, snakeLeft.transform.FindChild("projectile").position);
 
 			camera.Shake(new Vector3(0.5f, 0.5f, 1f));
 
@@ -513,7 +513,7 @@ public class Level2d : Level
 
 			snakeRight.SetBool("doSpit", false);
 
-			launcher = ObjectPoolExtensions.Spawn(bombLaunchPrefab, projectilesContainer, snakeRight.transform.FindChild("projectile").position);
+			launcher = bombLaunchPrefab.Spawn(projectilesContainer, snakeRight.transform.FindChild("projectile").position);
 
 			iTween.ScaleFrom(launcher.gameObject, iTween.Hash(
 				"time", 0.1f,

@@ -97,10 +97,10 @@ public class MapLevels : MonoBehaviour {
 		for (int i = levelIndexFrom; i < levelIndexTo; i++) {
 			MapLevelLevel level = map.levels[i];
 			for (int j=0; j<level.path.Count; j++) {
-				path.Add((Vector2)level.path[j].transform.position);
+				path.Add(level.path[j].transform.position);
 			}
 		}
-		path.Add((Vector2)map.levels[levelIndexTo].path[0].transform.position);
+		path.Add(map.levels[levelIndexTo].path[0].transform.position);
 
 		float totalDistance = 0;
 		for (int i = 0; i < path.Count - 1; i++) {

@@ -18,8 +18,8 @@ public class PlayerData : ScriptableObject {
     /// </summary>
     public virtual JSONObject GetDatum() {
         JSONObject datum = new JSONObject();
-        datum.Add("timePlayed", (double)timePlayed);
-        datum.Add("numTotalDeaths", (double)numTotalDeaths);
+        datum.Add("timePlayed", timePlayed);
+        datum.Add("numTotalDeaths", numTotalDeaths);
 
         JSONObject cutSceneDatum = new JSONObject();
         for (int i = 0; i < doneCutScenes.Count; i++) {

@@ -32,17 +32,17 @@ public class RIPGUIManager: MonoBehaviour {
   /// Screens are built in Awake, so they exist before any Start runs.
   /// </summary>
   private void Awake() {
-    screenDead = screenDeadPrefab.Spawn(transform, new Vector3(0, 0, 10)).GetComponent<ScreenDead>();
+    screenDead = screenDeadPrefab.Spawn(transform, new Vector3(0, 0, 10));
     screenDead.Hide();
-    screenPause = screenPausePrefab.Spawn(transform, new Vector3(0, 0, 10)).GetComponent<ScreenPause>();
+    screenPause = screenPausePrefab.Spawn(transform, new Vector3(0, 0, 10));
     screenPause.Hide();
-    screenData = screenDataPrefab.Spawn(transform, new Vector3(0, 0, 10)).GetComponent<ScreenData>();
+    screenData = screenDataPrefab.Spawn(transform, new Vector3(0, 0, 10));
     screenData.Hide();
     // The growl screen is the only one left visible; every other screen is hidden until shown.
-    screenGrowl = screenGrowlPrefab.Spawn(transform, new Vector3(0, 0, 10)).GetComponent<ScreenGrowl>();
-    screenSelectLevel = screenSelectLevelPrefab.Spawn(transform, new Vector3(0, 0, 10)).GetComponent<ScreenSelectLevel>();
+    screenGrowl = screenGrowlPrefab.Spawn(transform, new Vector3(0, 0, 10));
+    screenSelectLevel = screenSelectLevelPrefab.Spawn(transform, new Vector3(0, 0, 10));
     screenSelectLevel.Hide();
-    GUI = RIPGUIGamePrefab.Spawn(transform, new Vector3(0, 0, 10)).GetComponent<RIPGUIGame>();
+    GUI = RIPGUIGamePrefab.Spawn(transform, new Vector3(0, 0, 10));
     GUI.Show();
   }
 

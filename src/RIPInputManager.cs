@@ -36,11 +36,11 @@ public class RIPInputManager : PersistentSingleton<RIPInputManager>
 
         if (PersistentSingleton<GameManager>.Instance.Player != null)
         {
-            _player = (CharacterBehavior)PersistentSingleton<GameManager>.Instance.Player;
+            _player = PersistentSingleton<GameManager>.Instance.Player;
 
-            if (((CharacterBehavior)PersistentSingleton<GameManager>.Instance.Player).GetComponent<CorgiController>() != null)
+            if (PersistentSingleton<GameManager>.Instance.Player.GetComponent<CorgiController>() != null)
             {
-                _controller = ((CharacterBehavior)PersistentSingleton<GameManager>.Instance.Player).GetComponent<CorgiController>();
+                _controller = PersistentSingleton<GameManager>.Instance.Player.GetComponent<CorgiController>();
             }
         }
     }
@@ -73,12 +73,12 @@ public class RIPInputManager : PersistentSingleton<RIPInputManager>
         {
             if (PersistentSingleton<GameManager>.Instance.Player != null)
             {
-                if (((CharacterBehavior)PersistentSingleton<GameManager>.Instance.Player).GetComponent<CharacterBehavior>() != null)
+                if (PersistentSingleton<GameManager>.Instance.Player.GetComponent<CharacterBehavior>() != null)
                 {
-                    _player = (CharacterBehavior)PersistentSingleton<GameManager>.Instance.Player;
+                    _player = PersistentSingleton<GameManager>.Instance.Player;
                 }
 
-                _controller = ((CharacterBehavior)PersistentSingleton<GameManager>.Instance.Player).GetComponent<CorgiController>();
+                _controller = PersistentSingleton<GameManager>.Instance.Player.GetComponent<CorgiController>();
             }
             else
             {

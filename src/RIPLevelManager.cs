@@ -104,13 +104,13 @@ public class RIPLevelManager : LevelManager
 		// we setup our player
 		player = _player.GetComponent<TimmyCharacter>();
 		// The remains are created once, far off screen, then hidden and reused on every death.
-		deadBody = (TimmyDeadBody)Instantiate(deadBodyPrefab, new Vector3(-100f, -100f, 0f), Quaternion.identity);
-		deadHead = (TimmyDeadHead)Instantiate(deadHeadPrefab, new Vector3(-100f, -100f, 0f), Quaternion.identity);
+		deadBody = Instantiate(deadBodyPrefab, new Vector3(-100f, -100f, 0f), Quaternion.identity);
+		deadHead = Instantiate(deadHeadPrefab, new Vector3(-100f, -100f, 0f), Quaternion.identity);
 
 		deadBody.transform.localScale = player.transform.localScale;
 		deadHead.transform.localScale = player.transform.localScale;
 
-        CharacterDialogue dialogue = characterDialoguePrefab.Spawn<CharacterDialogue>();
+        characterDialoguePrefab.Spawn();
 
 		deadBody.SetActive(false);
 		deadHead.SetActive(false);

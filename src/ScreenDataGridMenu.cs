@@ -43,7 +43,7 @@ public class ScreenDataGridMenu : MonoBehaviour {
                     item = menuItem;
                 }
                 else {
-                    item = menuItem.Spawn(menuItem.transform.parent) as ScreenDataGridMenuItem;
+                    item = menuItem.Spawn(menuItem.transform.parent);
                 }
 
                 // Cells are 0.7 apart across and 0.74 apart down.

@@ -65,8 +65,7 @@ public class ScreenDataPanelAchievements : ScreenDataPanel {
 	}
 
 	private void ListMenu_ItemSelected (ScreenDataListMenuItem item) {
-		AchievementData ach = (AchievementData)item.itemData;
-		achievement = ach;
+		achievement = (AchievementData)item.itemData;
 		UpdateVisual();
 	}
 

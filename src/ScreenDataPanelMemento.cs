@@ -75,8 +75,7 @@ public class ScreenDataPanelMemento : ScreenDataPanel {
 	}
 
 	private void ListMenu_ItemSelected (ScreenDataListMenuItem item) {
-		MementoData mem = (MementoData)item.itemData;
-		memento = mem;
+		memento = (MementoData)item.itemData;
 		UpdateVisual();
 	}
 

@@ -58,8 +58,7 @@ public class ScreenDataPanelMemo : ScreenDataPanel {
 	}
 
 	private void ListMenu_ItemSelected (ScreenDataListMenuItem item) {
-		MemoData mem = (MemoData)item.itemData;
-		memo = mem;
+		memo = (MemoData)item.itemData;
 		UpdateVisual();
 	}
 

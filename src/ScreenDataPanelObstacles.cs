@@ -58,8 +58,7 @@ public class ScreenDataPanelObstacles : ScreenDataPanel {
 	}
 
 	private void GridMenu_ItemSelected (ScreenDataGridMenuItem item) {
-		ObstacleData obs = (ObstacleData)item.itemData;
-		obstacle = obs;
+		obstacle = (ObstacleData)item.itemData;
 		UpdateVisual();
 	}
 

@@ -23,9 +23,9 @@ public class ScreenGrowl : RIPGUI {
 	
 	private void Awake () {
 		// Each instance is spawned under its named child container, at z 10.
-		growlLevel = ObjectPoolExtensions.Spawn<GrowlLevel>(growlLevelPrefab, transform.FindChild("containerGrowlLevel"), new Vector3(0, 0, 10)).GetComponent<GrowlLevel>();
-		growlMemento = ObjectPoolExtensions.Spawn<GrowlMemento>(growlMementoPrefab, transform.FindChild("containerGrowlMemento"), new Vector3(0, 0, 10)).GetComponent<GrowlMemento>();
-		growlMemo = ObjectPoolExtensions.Spawn<GrowlMemo>(growlMemoPrefab, transform.FindChild("containerGrowlMemo"), new Vector3(0, 0, 10)).GetComponent<GrowlMemo>();
+		growlLevel = growlLevelPrefab.Spawn(transform.FindChild("containerGrowlLevel"), new Vector3(0, 0, 10));
+		growlMemento = growlMementoPrefab.Spawn(transform.FindChild("containerGrowlMemento"), new Vector3(0, 0, 10));
+		growlMemo = growlMemoPrefab.Spawn(transform.FindChild("containerGrowlMemo"), new Vector3(0, 0, 10));
 	}
 	
 	private void Start () {

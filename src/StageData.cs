@@ -21,11 +21,10 @@ public class StageData : ScriptableObject {
     public float bestTime = 0;
 
     public virtual JSONObject GetDatum() {
-        JSONObject jsonObject = new JSONObject {
+        return new JSONObject {
             {"id", id},
-            {"bestTime", (double)bestTime}
+            {"bestTime", bestTime}
         };
-        return jsonObject;
     }
 
     public virtual void SetSaveDatum(JSONObject datum) {
