@@ -250,7 +250,7 @@ public class Level1a : Level {
         }
 
         camera.fixedLookAhead = new Vector3(-6f, 0f, 0f);
-        PersistentSingleton<CharacterDialogue>.Instance.Play("mark_exclamation", 1.1f);
+        PersistentSingleton<CharacterDialogue>.Instance.Play(CharacterDialogue.MARK_EXCLAMATION, 1.1f);
         camera.StartCinematicMode();
         liftZombro.isAutomatic = false;
         liftZombro.Open();
@@ -283,7 +283,7 @@ public class Level1a : Level {
 
 		PersistentSingleton<GameManager>.Instance.CanMove = true;
 
-        PersistentSingleton<CharacterDialogue>.Instance.Play("mark_swt", 1.2f);
+        PersistentSingleton<CharacterDialogue>.Instance.Play(CharacterDialogue.MARK_SWT, 1.2f);
     }
 
     public void SensorHelicopterTriggered()
@@ -316,7 +316,7 @@ public class Level1a : Level {
         player.Hide();
         player.DoTurnBackAnimation();
 
-        PersistentSingleton<CharacterDialogue>.Instance.Play("mark_exclamation", 1.5f);
+        PersistentSingleton<CharacterDialogue>.Instance.Play(CharacterDialogue.MARK_EXCLAMATION, 1.5f);
 
         camera.Shake(new Vector3(0.1f, 2.3f, 1f));
 

@@ -94,7 +94,7 @@ public class Level1c : Level {
         // Each bubble plays once until the next reset clears its flag.
         if (!swtProps.isTriggered) {
             swtProps.isTriggered = true;
-            CharacterDialogue.Instance.Play("mark_swt", 2f);
+            CharacterDialogue.Instance.Play(CharacterDialogue.MARK_SWT, 2f);
         }
     }
 
@@ -158,7 +158,7 @@ public class Level1c : Level {
         }
 
         camera.fixedLookAhead = new Vector2(6, 0);
-        CharacterDialogue.Instance.Play("mark_exclamation", 1.1f);
+        CharacterDialogue.Instance.Play(CharacterDialogue.MARK_EXCLAMATION, 1.1f);
         camera.StartCinematicMode();
 
         // Manual mode lets the cutscene open and close the lift itself.
@@ -185,7 +185,7 @@ public class Level1c : Level {
 
         // Movement comes back only after the camera and lift are restored.
         GameManager.Instance.CanMove = true;
-        CharacterDialogue.Instance.Play("mark_speechless", 1.2f);
+        CharacterDialogue.Instance.Play(CharacterDialogue.MARK_SPEECHLESS, 1.2f);
     }
     #endregion
 }

@@ -167,7 +167,7 @@ public class Level1d : Level {
             return;
         }
 
-        CharacterDialogue.Instance.Play("mark_exclamation", 2);
+        CharacterDialogue.Instance.Play(CharacterDialogue.MARK_EXCLAMATION, 2);
 
         audioSource = SoundManager.PlaySFX("ambience_earthquake", false);
         fallingPipesProps.isTriggered = true;
@@ -551,7 +551,7 @@ public class Level1d : Level {
         grimReaper.SetActive(true);
 
         yield return new WaitForSeconds(0.2f);
-        CharacterDialogue.Instance.Play("mark_exclamation", 1.1f);
+        CharacterDialogue.Instance.Play(CharacterDialogue.MARK_EXCLAMATION, 1.1f);
         yield return new WaitForSeconds(0.2f);
 
         player.FaceLeft();

@@ -72,11 +72,11 @@ public class Level2a : Level {
     }
 
     public void SensorDialogueHandTriggered() {
-        CharacterDialogue.Instance.Play("mark_confused", 2.5f);
+        CharacterDialogue.Instance.Play(CharacterDialogue.MARK_CONFUSED, 2.5f);
     }
 
     public void SensorDialogueHand2Triggered() {
-        CharacterDialogue.Instance.Play("mark_exclamation", 2.5f);
+        CharacterDialogue.Instance.Play(CharacterDialogue.MARK_EXCLAMATION, 2.5f);
     }
 
 
@@ -117,7 +117,7 @@ public class Level2a : Level {
         // Unlike the first stage, control returns to the player once the cutscene ends.
         GameManager.Instance.CanMove = true;
 
-        CharacterDialogue.Instance.Play("mark_swt", 1.2f);
+        CharacterDialogue.Instance.Play(CharacterDialogue.MARK_SWT, 1.2f);
 	}
 
 

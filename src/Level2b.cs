@@ -132,7 +132,7 @@ public class Level2b : Level {
 		// The dialogue waits one second so it follows the shake.
 		yield return new WaitForSeconds(1f);
 
-		CharacterDialogue.Instance.Play("mark_speechless", 3);
+		CharacterDialogue.Instance.Play(CharacterDialogue.MARK_SPEECHLESS, 3);
 		
 		yield break;
 	}

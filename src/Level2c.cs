@@ -138,7 +138,7 @@ public class Level2c : Level {
 		// Negative look-ahead shifts the view left, towards where the player is turned to face.
 		camera.fixedLookAhead = new Vector3(-6, 0, 0);
 
-		CharacterDialogue.Instance.Play("mark_exclamation", 1.1f);
+		CharacterDialogue.Instance.Play(CharacterDialogue.MARK_EXCLAMATION, 1.1f);
 		camera.StartCinematicMode();
 
 		oldManMummy.transform.localScale = new Vector2(-0.8f, 0.8f);
@@ -200,7 +200,7 @@ public class Level2c : Level {
 		}
 		
 		RIPCutSceneManager.Instance.StopCutScene();
-		CharacterDialogue.Instance.Play("mark_speechless", 1.3f);
+		CharacterDialogue.Instance.Play(CharacterDialogue.MARK_SPEECHLESS, 1.3f);
 
 		levelManager.CollectMemo("level2c");
 

@@ -265,7 +265,7 @@ public class Level2d : Level
 		snakeRight.SetBool("backToIdle", false);
 
 		yield return new WaitForSeconds(1.3f);
-		CharacterDialogue.Instance.Play("mark_exclamation", 2f);
+		CharacterDialogue.Instance.Play(CharacterDialogue.MARK_EXCLAMATION, 2f);
 
 		audioSourceEarthQuake = SoundManager.PlaySFX("ambience_earthquake");
 		camera.Shake(new Vector3(0.08f, 2.6f, 1f));
@@ -597,7 +597,7 @@ public class Level2d : Level
 		gateLeft.SetActive(false);
 
 		SoundManager.PlayConnection("PyramidWider");
-		CharacterDialogue.Instance.Play("mark_speechless", 2f);
+		CharacterDialogue.Instance.Play(CharacterDialogue.MARK_SPEECHLESS, 2f);
 
 		yield return new WaitForSeconds(0.5f);
 

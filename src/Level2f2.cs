@@ -63,7 +63,7 @@ public class Level2f2 : Level
         grimReaper.SetActive(true);
 
         yield return new WaitForSeconds(0.2f);
-        CharacterDialogue.Instance.Play("mark_exclamation", 1f + 0.1f);
+        CharacterDialogue.Instance.Play(CharacterDialogue.MARK_EXCLAMATION, 1.1f);
         yield return new WaitForSeconds(0.2f);
 
         // Player face right

@@ -40,8 +40,8 @@ public class ScreenOptionsPanelSettings : ScreenDataPanel
 		// Any nonzero vSyncCount counts as on; toggling writes back only 1 or 0.
 		isVSync = QualitySettings.vSyncCount > 0;
 
-        SetFieldToggle(fields[0], isFullScreen);
-		SetFieldToggle(fields[1], isVSync);
+        SetFieldToggle(fields[FULLSCREEN], isFullScreen);
+		SetFieldToggle(fields[VSYNC], isVSync);
         ChangeFieldIndex(0);
 	}
 
@@ -136,7 +136,7 @@ public class ScreenOptionsPanelSettings : ScreenDataPanel
 	
 						Screen.fullScreen = isFullScreen;
 	
-						SetFieldToggle(fields[0], isFullScreen);
+						SetFieldToggle(fields[FULLSCREEN], isFullScreen);
 
 						
 					}
@@ -150,7 +150,7 @@ public class ScreenOptionsPanelSettings : ScreenDataPanel
 
 							QualitySettings.vSyncCount = isVSync ? 1 : 0;
 
-							SetFieldToggle(fields[1], isVSync);
+							SetFieldToggle(fields[VSYNC], isVSync);
 
 
 						}
