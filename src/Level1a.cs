@@ -43,7 +43,7 @@ public class Level1a : Level {
 
         PersistentSingleton<CharacterDialogue>.Instance.Play("Game on!", 2.0f);
 
-        PersistentSingleton<GameManager>.Instance.GetComponent<RIPGameManager>().canBePaused = true;
+        GameManager.Instance.GetComponent<RIPGameManager>().canBePaused = true;
 
         // Intro growl and first collectible only once; later Starts skip them.
         if (isFirstTime)
@@ -120,7 +120,7 @@ public class Level1a : Level {
 
     IEnumerator CutSceneDoubleJumpCo()
     {
-        PersistentSingleton<GameManager>.Instance.FreezeCharacter();
+        GameManager.Instance.FreezeCharacter();
 
         // Waits for landing so the cinematic does not start mid-air.
         while (!player.controller.State.IsGrounded)
@@ -137,7 +137,7 @@ public class Level1a : Level {
 
         yield return new WaitForSeconds(1.5f);
 
-        PersistentHumbleSingleton<RIPCutSceneManager>.Instance.PlayCutScene(cutSceneDoubleJump, OnCutSceneDoubleJumpStop);
+        RIPCutSceneManager.Instance.PlayCutScene(cutSceneDoubleJump, OnCutSceneDoubleJumpStop);
 
 
 
@@ -166,11 +166,11 @@ public class Level1a : Level {
 
 	IEnumerator CutSceneDoubleJump2Co()
 	{
-		PersistentSingleton<GameManager>.Instance.FreezeCharacter();
+		GameManager.Instance.FreezeCharacter();
 
 		yield return new WaitForSeconds(0.3f);
 
-		PersistentHumbleSingleton<RIPCutSceneManager>.Instance.PlayCutScene(cutSceneDoubleJump2, OnCutSceneDoubleJumpStop);
+		RIPCutSceneManager.Instance.PlayCutScene(cutSceneDoubleJump2, OnCutSceneDoubleJumpStop);
 
 		while (!cutSceneDoubleJump2.isCompleted)
 		{
@@ -188,13 +188,13 @@ public class Level1a : Level {
         player.BehaviorParameters.NumberOfJumps = 2;
         // Jumps left also reset so the new jump is usable immediately.
         player.BehaviorState.NumberOfJumpsLeft = 2;
-        PersistentSingleton<DataManager>.Instance.UnlockTalent("doublejump");
+        DataManager.Instance.UnlockTalent("doublejump");
 
         camera.StopCinematicMode();
 
-        PersistentSingleton<GameManager>.Instance.CanMove = true;
+        GameManager.Instance.CanMove = true;
 
-        PersistentHumbleSingleton<RIPCutSceneManager>.Instance.StopCutScene();
+        RIPCutSceneManager.Instance.StopCutScene();
 
         levelManager.CollectMemo("level1a2");
 
@@ -242,7 +242,7 @@ public class Level1a : Level {
     IEnumerator CutSceneZombroCo()
     {
 
-        PersistentSingleton<GameManager>.Instance.FreezeCharacter();
+        GameManager.Instance.FreezeCharacter();
 
         while (!player.controller.State.IsGrounded)
         {
@@ -262,7 +262,7 @@ public class Level1a : Level {
         // Turns the player toward the lift, matching the -6 look-ahead to the left.
         player.FaceLeft();
 
-        PersistentHumbleSingleton<RIPCutSceneManager>.Instance.PlayCutScene(cutSceneZombro);
+        RIPCutSceneManager.Instance.PlayCutScene(cutSceneZombro);
 
         while (!cutSceneZombro.isCompleted)
         {
@@ -271,7 +271,7 @@ public class Level1a : Level {
 
 
 
-        PersistentHumbleSingleton<RIPCutSceneManager>.Instance.StopCutScene();
+        RIPCutSceneManager.Instance.StopCutScene();
 
 
         liftZombro.Close();
@@ -281,7 +281,7 @@ public class Level1a : Level {
 		camera.StopCinematicMode();
         
 
-		PersistentSingleton<GameManager>.Instance.CanMove = true;
+		GameManager.Instance.CanMove = true;
 
         PersistentSingleton<CharacterDialogue>.Instance.Play(CharacterDialogue.MARK_SWT, 1.2f);
     }
@@ -303,7 +303,7 @@ public class Level1a : Level {
 
     IEnumerator Helicopter_Action()
     {
-        PersistentSingleton<GameManager>.Instance.FreezeCharacter();
+        GameManager.Instance.FreezeCharacter();
 
 
         camera.StartCinematicMode();

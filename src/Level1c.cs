@@ -170,14 +170,14 @@ public class Level1c : Level {
                                             SoundDuckingSetting.DoNotDuck);
         // This 0.8 second pause lets the door open and the ding play before the cutscene starts.
         yield return new WaitForSeconds(0.8f);
-        PersistentHumbleSingleton<RIPCutSceneManager>.Instance.PlayCutScene(cutSceneZombro);
+        RIPCutSceneManager.Instance.PlayCutScene(cutSceneZombro);
 
         // Polled every physics step until the cutscene reports itself done.
         while (!cutSceneZombro.isCompleted) {
             yield return new WaitForFixedUpdate();
         }
 
-        PersistentHumbleSingleton<RIPCutSceneManager>.Instance.StopCutScene();
+        RIPCutSceneManager.Instance.StopCutScene();
 
         liftZombro.Close();
         camera.fixedLookAhead = Vector2.zero;

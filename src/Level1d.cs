@@ -268,7 +268,7 @@ public class Level1d : Level {
     private IEnumerator Boss_PreGame() {
         camera.StartCinematicMode();
             
-        PersistentHumbleSingleton<RIPCutSceneManager>.Instance.PlayCutScene(cutSceneBoss, OnCutSceneStop);
+        RIPCutSceneManager.Instance.PlayCutScene(cutSceneBoss, OnCutSceneStop);
         while(!cutSceneBoss.isCompleted) {
             yield return new WaitForFixedUpdate();
         }
@@ -299,7 +299,7 @@ public class Level1d : Level {
     private IEnumerator Boss_PreGame_End() {
         StopCoroutine("Boss_PreGame");
 
-        PersistentHumbleSingleton<RIPCutSceneManager>.Instance.StopCutScene();
+        RIPCutSceneManager.Instance.StopCutScene();
 
         CharacterDialogue.Instance.Play("What the ...", 2f);
 
@@ -556,12 +556,12 @@ public class Level1d : Level {
 
         player.FaceLeft();
 
-        PersistentHumbleSingleton<RIPCutSceneManager>.Instance.PlayCutScene(cutSceneGrim);
+        RIPCutSceneManager.Instance.PlayCutScene(cutSceneGrim);
 		while(!cutSceneGrim.isCompleted) {
 			yield return new WaitForFixedUpdate();
 		}
 
-        PersistentHumbleSingleton<RIPCutSceneManager>.Instance.StopCutScene();
+        RIPCutSceneManager.Instance.StopCutScene();
 
         levelManager.CollectMemo("level1d");
 

@@ -101,12 +101,12 @@ public class Level2a : Level {
 
         yield return new WaitForSeconds(1.5f);
         
-        PersistentHumbleSingleton<RIPCutSceneManager>.Instance.PlayCutScene(cutSceneGrim);
+        RIPCutSceneManager.Instance.PlayCutScene(cutSceneGrim);
 		while(!cutSceneGrim.isCompleted) {
 			yield return new WaitForFixedUpdate();
 		}
 
-        PersistentHumbleSingleton<RIPCutSceneManager>.Instance.StopCutScene();
+        RIPCutSceneManager.Instance.StopCutScene();
 
         levelManager.CollectMemo("level2a");
 

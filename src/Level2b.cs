@@ -47,13 +47,13 @@ public class Level2b : Level {
 	void OnEnable() {
 		// Handlers are added here and removed in OnDisable so a disabled level never reacts to a
 		// worm trigger.
-		this.wormUp.Triggered += new ObstacleTriggered(this.WormUp_Triggered);
-		this.wormDown.Triggered += new ObstacleTriggered(this.WormDown_Triggered);
+		this.wormUp.Triggered += this.WormUp_Triggered;
+		this.wormDown.Triggered += this.WormDown_Triggered;
 	}
 
 	void OnDisable() {
-		this.wormUp.Triggered -= new ObstacleTriggered(this.WormUp_Triggered);
-		this.wormDown.Triggered -= new ObstacleTriggered(this.WormDown_Triggered);
+		this.wormUp.Triggered -= this.WormUp_Triggered;
+		this.wormDown.Triggered -= this.WormDown_Triggered;
 	}
 
 	public override void Reset() {

@@ -38,13 +38,13 @@ public class Level2c : Level {
 
 	void OnEnable() {
 		// Each b grinder hides its a partner when triggered; Reset shows both a grinders again.
-		grind1b.Triggered += new ObstacleTriggered(this.Grind1b_Triggered);
-		grind0b.Triggered += new ObstacleTriggered(this.Grind0b_Triggered);
+		grind1b.Triggered += this.Grind1b_Triggered;
+		grind0b.Triggered += this.Grind0b_Triggered;
 	}
 	
 	void OnDisable() {
-		grind1b.Triggered -= new ObstacleTriggered(this.Grind1b_Triggered);
-		grind0b.Triggered -= new ObstacleTriggered(this.Grind0b_Triggered);
+		grind1b.Triggered -= this.Grind1b_Triggered;
+		grind0b.Triggered -= this.Grind0b_Triggered;
 	}
 
 	public override void Start() {
@@ -144,7 +144,7 @@ public class Level2c : Level {
 		oldManMummy.transform.localScale = new Vector2(-0.8f, 0.8f);
 		player.FaceLeft();
 
-		RIPCutSceneManager.Instance.PlayCutScene(cutSceneOldMan, new RIPCutSceneManager_CutSceneStop(OnCutSceneOldManStop));
+		RIPCutSceneManager.Instance.PlayCutScene(cutSceneOldMan, OnCutSceneOldManStop);
 
 		while (!cutSceneOldMan.isCompleted) {
 			yield return new WaitForFixedUpdate();

@@ -29,7 +29,7 @@ public class LevelMap : Level {
         RIPGameManager.InstanceRIP.canBePaused = false;
         RIPGameManager.InstanceRIP.canViewData = true;
         RIPGameManager.InstanceRIP.canSelectLevel = true;
-        PersistentSingleton<RIPInputManager>.Instance.isMap = true;
+        RIPInputManager.Instance.isMap = true;
         RIPGUIManager.Instance.GUI.StartCinematicMode(true);
     }
 

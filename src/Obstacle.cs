@@ -55,7 +55,7 @@ public class Obstacle : MonoBehaviour, IPlayerRespawnListener {
             player.GetComponent<TimmyCharacter>().lastDeathBy = this.obstacleData;
         }
         this.obstacleData.isUnlocked = true;
-        PersistentSingleton<DataManager>.Instance.numTotalDeaths++;
+        DataManager.Instance.numTotalDeaths++;
         // Damage of Health + 1 always exceeds current health, so any touch is lethal.
         player.TakeDamage(player.Health + 1, gameObject);
     }

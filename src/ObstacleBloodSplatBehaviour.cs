@@ -54,9 +54,9 @@ public class ObstacleBloodSplatBehaviour : MonoBehaviour, IPlayerRespawnListener
 
     public void SplatBlood(Vector3 position) {
         float rotationAngle = MathUtil.RotationToVector2(position, this.transform.position);
-        int index = Random.Range(0, PersistentSingleton<PrefabLibrary>.Instance.bloodSplats.Count);
+        int index = Random.Range(0, PrefabLibrary.Instance.bloodSplats.Count);
         Vector2 spawnPos = new Vector2(position.x, position.y);
-        var go = PersistentSingleton<PrefabLibrary>.Instance.bloodSplats[index].Spawn(spawnPos);
+        var go = PrefabLibrary.Instance.bloodSplats[index].Spawn(spawnPos);
         go.SetActive(true);
         // Random quarter turn so repeated splats of the same prefab look different.
         go.transform.eulerAngles = new Vector3(0f, 0f, Random.Range(0, 4) * 90f);

@@ -18,7 +18,7 @@ public class RIPGameManager : GameManager
     {
         get
         {
-            return (RIPGameManager)PersistentSingleton<GameManager>.Instance;
+            return (RIPGameManager)GameManager.Instance;
         }
     }
 
@@ -69,10 +69,10 @@ public class RIPGameManager : GameManager
             return;
         }
 
-        if (PersistentSingleton<GameManager>.Instance.Paused == false)
+        if (GameManager.Instance.Paused == false)
         {
-            PersistentSingleton<GameManager>.Instance.SetTimeScale(0f);
-            PersistentSingleton<GameManager>.Instance.Paused = true;
+            GameManager.Instance.SetTimeScale(0f);
+            GameManager.Instance.Paused = true;
 
             if (type == PauseType.Pause)
             {
@@ -98,8 +98,8 @@ public class RIPGameManager : GameManager
     /// </summary>
     public override void UnPause()
     {
-        PersistentSingleton<GameManager>.Instance.ResetTimeScale();
-        PersistentSingleton<GameManager>.Instance.Paused = false;
+        GameManager.Instance.ResetTimeScale();
+        GameManager.Instance.Paused = false;
         RIPGUIManager.Instance.screenPause.Hide();
         RIPGUIManager.Instance.screenData.Hide();
         RIPGUIManager.Instance.screenSelectLevel.Hide();

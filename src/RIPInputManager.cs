@@ -34,13 +34,13 @@ public class RIPInputManager : PersistentSingleton<RIPInputManager>
     {
         InDialogueZone = false;
 
-        if (PersistentSingleton<GameManager>.Instance.Player != null)
+        if (GameManager.Instance.Player != null)
         {
-            _player = PersistentSingleton<GameManager>.Instance.Player;
+            _player = GameManager.Instance.Player;
 
-            if (PersistentSingleton<GameManager>.Instance.Player.GetComponent<CorgiController>() != null)
+            if (GameManager.Instance.Player.GetComponent<CorgiController>() != null)
             {
-                _controller = PersistentSingleton<GameManager>.Instance.Player.GetComponent<CorgiController>();
+                _controller = GameManager.Instance.Player.GetComponent<CorgiController>();
             }
         }
     }
@@ -71,14 +71,14 @@ public class RIPInputManager : PersistentSingleton<RIPInputManager>
         // frame is skipped while there is none.
         if (_player == null)
         {
-            if (PersistentSingleton<GameManager>.Instance.Player != null)
+            if (GameManager.Instance.Player != null)
             {
-                if (PersistentSingleton<GameManager>.Instance.Player.GetComponent<CharacterBehavior>() != null)
+                if (GameManager.Instance.Player.GetComponent<CharacterBehavior>() != null)
                 {
-                    _player = PersistentSingleton<GameManager>.Instance.Player;
+                    _player = GameManager.Instance.Player;
                 }
 
-                _controller = PersistentSingleton<GameManager>.Instance.Player.GetComponent<CorgiController>();
+                _controller = GameManager.Instance.Player.GetComponent<CorgiController>();
             }
             else
             {
@@ -88,7 +88,7 @@ public class RIPInputManager : PersistentSingleton<RIPInputManager>
 
         // While paused nothing is read, not even the Pause button, so leaving pause has to come
         // from the pause screens.
-        if (PersistentSingleton<GameManager>.Instance.Paused)
+        if (GameManager.Instance.Paused)
         {
             return;
         }
@@ -122,20 +122,20 @@ public class RIPInputManager : PersistentSingleton<RIPInputManager>
         bool isCutScene = false;
         // Marks a running cut scene so that its Select press, which stops the scene, does not also
         // open the data screen below.
-        if (PersistentHumbleSingleton<RIPCutSceneManager>.Instance != null)
+        if (RIPCutSceneManager.Instance != null)
         {
-            if (PersistentHumbleSingleton<RIPCutSceneManager>.Instance.isPlaying)
+            if (RIPCutSceneManager.Instance.isPlaying)
             {
                 isCutScene = true;
 
                 if (CrossPlatformInputManager.GetButtonDown("Jump"))
                 {
-                    PersistentHumbleSingleton<RIPCutSceneManager>.Instance.CallProceedCutScene();
+                    RIPCutSceneManager.Instance.CallProceedCutScene();
                     SoundManager.PlaySFX("sfx_ui_click_1");
                 }
                 else if (CrossPlatformInputManager.GetButtonDown("Select"))
                 {
-                    if (PersistentHumbleSingleton<RIPCutSceneManager>.Instance.CallOnCutSceneStop())
+                    if (RIPCutSceneManager.Instance.CallOnCutSceneStop())
                     {
                         SoundManager.PlaySFX("sfx_ui_in");
                     }
@@ -150,14 +150,14 @@ public class RIPInputManager : PersistentSingleton<RIPInputManager>
             // screen is shown.
             if (CrossPlatformInputManager.GetButtonDown("Pause"))
             {
-                ((RIPGameManager)PersistentSingleton<GameManager>.Instance).Pause(RIPGameManager.PauseType.Pause);
+                ((RIPGameManager)GameManager.Instance).Pause(RIPGameManager.PauseType.Pause);
                 SoundManager.PlaySFX("sfx_ui_in");
             }
 
 			// PLAYER DATA
 			else if (CrossPlatformInputManager.GetButtonDown ("Select") && !isCutScene)
 			{
-				((RIPGameManager)PersistentSingleton<GameManager>.Instance).Pause(RIPGameManager.PauseType.Data);
+				((RIPGameManager)GameManager.Instance).Pause(RIPGameManager.PauseType.Data);
 				SoundManager.PlaySFX("sfx_ui_in");
                 }
         }
@@ -171,7 +171,7 @@ public class RIPInputManager : PersistentSingleton<RIPInputManager>
         }
 
         // disable all the inputs if the game manager says we can't move
-        if (!PersistentSingleton<GameManager>.Instance.CanMove)
+        if (!GameManager.Instance.CanMove)
         {
             // Everything below is movement and abilities; pause and dialogue above still work when
             // movement is blocked.

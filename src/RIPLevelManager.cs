@@ -83,7 +83,7 @@ public class RIPLevelManager : LevelManager
     public override void Start()
     {
         // sets the current points to the level's starting points
-        _savedPoints = PersistentSingleton<GameManager>.Instance.Points;
+        _savedPoints = GameManager.Instance.Points;
 
         // -1 means the level has no checkpoints; every respawn then skips spawning.
         _currentCheckPointIndex = _checkpoints.Count > 0 ? 0 : -1;
@@ -96,7 +96,7 @@ public class RIPLevelManager : LevelManager
 
 		// we set up our special variables
 		cameraRIP = FindObjectOfType<RIPCameraController>();
-		gameManagerRIP = PersistentSingleton<GameManager>.Instance.GetComponent<RIPGameManager>();
+		gameManagerRIP = GameManager.Instance.GetComponent<RIPGameManager>();
 		// Time.timeScale is global and survives scene loads, so a level left in slow motion or
 		// paused starts at normal speed.
 		gameManagerRIP.ResetTimeScale();
@@ -169,7 +169,7 @@ public class RIPLevelManager : LevelManager
             _currentCheckPointIndex = index;
 
             SoundManager.PlaySFX("sfx_checkpoint");
-            PersistentSingleton<GameManager>.Instance.Player.GetComponent<TimmyCharacter>().checkpointEffect.Play();
+            GameManager.Instance.Player.GetComponent<TimmyCharacter>().checkpointEffect.Play();
         }
     }
 
@@ -197,11 +197,11 @@ public class RIPLevelManager : LevelManager
 
     public void CollectMemo(string id)
     {
-        MemoData data = PersistentSingleton<DataManager>.Instance.GetMemo(id);
+        MemoData data = DataManager.Instance.GetMemo(id);
         // Unlocks and shows the growl only the first time a memo is collected.
         if (!data.isUnlocked)
         {
-            PersistentSingleton<DataManager>.Instance.UnlockMemo(id);
+            DataManager.Instance.UnlockMemo(id);
             RIPGUIManager.Instance.screenGrowl.GrowlMemo(data);
         }
     }
@@ -214,7 +214,7 @@ public class RIPLevelManager : LevelManager
     {
         // Unscaled time, so total play time keeps counting while paused or in slow motion. The
         // timers below use scaled time and stop at time scale 0.
-        PersistentSingleton<DataManager>.Instance.timePlayed += Time.unscaledDeltaTime;
+        DataManager.Instance.timePlayed += Time.unscaledDeltaTime;
 
         if (!player.isKilled && !cameraRIP.isCinematicMode)
         {
@@ -263,7 +263,7 @@ public class RIPLevelManager : LevelManager
         _cameraController.FollowsPlayer = false;
         gameManagerRIP.SetTimeScale(0.5f);
 
-        RIPGUIManager.Instance.screenDead.Show(GetComponent<Level>().levelData, PersistentSingleton<GameManager>.Instance.Player.GetComponent<TimmyCharacter>().lastDeathBy);
+        RIPGUIManager.Instance.screenDead.Show(GetComponent<Level>().levelData, GameManager.Instance.Player.GetComponent<TimmyCharacter>().lastDeathBy);
         cameraRIP.Shake(new Vector3(.07f, .6f, .5f));
 
         Globals.numDeath++;
@@ -326,7 +326,7 @@ public class RIPLevelManager : LevelManager
         deadBody.SetActive(false);
         _started = DateTime.UtcNow;
 
-        PersistentSingleton<GameManager>.Instance.SetPoints(_savedPoints);
+        GameManager.Instance.SetPoints(_savedPoints);
     }
 
     /// <summary>
@@ -352,7 +352,7 @@ public class RIPLevelManager : LevelManager
         // we reset our level timer
         _started = DateTime.UtcNow;
 
-        PersistentSingleton<GameManager>.Instance.SetPoints(_savedPoints);
+        GameManager.Instance.SetPoints(_savedPoints);
     }
 
     public override void GotoLevel(string levelName)
@@ -367,7 +367,7 @@ public class RIPLevelManager : LevelManager
 
     private IEnumerator GotoLevelCo(string levelName, float duration, bool levelInbetween, bool isForced)
     {
-        PersistentSingleton<GameManager>.Instance.FreezeCharacter();
+        GameManager.Instance.FreezeCharacter();
         player.Disable();
 
         // we define our target value for our camera intensity effect and compute its speed

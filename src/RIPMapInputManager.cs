@@ -34,14 +34,14 @@ public class RIPMapInputManager: RIPInputManager {
         // Make sure control current player only.
         if (_player == null)
         {
-            if (PersistentSingleton<GameManager>.Instance.Player != null)
+            if (GameManager.Instance.Player != null)
             {
-                if (PersistentSingleton<GameManager>.Instance.Player.GetComponent<CharacterBehavior>() != null)
-                    _player = PersistentSingleton<GameManager>.Instance.Player;
+                if (GameManager.Instance.Player.GetComponent<CharacterBehavior>() != null)
+                    _player = GameManager.Instance.Player;
 
                 // The controller is fetched even when the behaviour check above fails, so
                 // _controller can be set while _player stays null.
-                _controller = PersistentSingleton<GameManager>.Instance.Player.GetComponent<CorgiController>();
+                _controller = GameManager.Instance.Player.GetComponent<CorgiController>();
             }
             else
             {
@@ -51,7 +51,7 @@ public class RIPMapInputManager: RIPInputManager {
             }
         }
 
-        if ( PersistentSingleton<GameManager>.Instance.Paused )
+        if ( GameManager.Instance.Paused )
         {
             return;
         }
@@ -97,7 +97,7 @@ public class RIPMapInputManager: RIPInputManager {
         }
 
         // If the player can't move, return
-        if (!PersistentSingleton<GameManager>.Instance.CanMove)
+        if (!GameManager.Instance.CanMove)
         {
             // When movement is locked, dialogue can still start but movement, jump, dash, melee,
             // shooting and jetpack are all skipped.

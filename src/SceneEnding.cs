@@ -36,7 +36,7 @@ public class SceneEnding : MonoBehaviour
     {
         // Awake caches the stage before Start so every later step reads the same StageData; an
         // index outside stages throws here.
-        stages = PersistentSingleton<DataManager>.Instance.stages;
+        stages = DataManager.Instance.stages;
         stage = stages[Globals.currentStageIndex];
     }
 	void Start ()
@@ -102,7 +102,7 @@ public class SceneEnding : MonoBehaviour
         }
 
         //achievement officescollector antiquities
-        List<MementoData> mementos = PersistentSingleton<DataManager>.Instance.GetMementosAtStage(Globals.currentStageIndex);
+        List<MementoData> mementos = DataManager.Instance.GetMementosAtStage(Globals.currentStageIndex);
         // An empty memento list leaves allCollected true, so the stage achievement unlocks.
         bool allCollected = true;
         for (int i = 0; i < mementos.Count; i++) {
@@ -114,16 +114,16 @@ public class SceneEnding : MonoBehaviour
         if (allCollected) {
             switch (Globals.currentStageIndex) {
                 case 0:
-                    PersistentSingleton<DataManager>.Instance.UnlockAchievement("officescollector");
+                    DataManager.Instance.UnlockAchievement("officescollector");
                     break;
                 case 1:
-                    PersistentSingleton<DataManager>.Instance.UnlockAchievement("antiquities");
+                    DataManager.Instance.UnlockAchievement("antiquities");
                     break;
             }
         }
 
         //achievement workaholic thutmose
-        List<ObstacleData> obstacles = PersistentSingleton<DataManager>.Instance.GetObstaclesAtStage(Globals.currentStageIndex);
+        List<ObstacleData> obstacles = DataManager.Instance.GetObstaclesAtStage(Globals.currentStageIndex);
         // allCollected is reused; the same empty-list rule applies to obstacles.
         allCollected = true;
         for (int i = 0; i < obstacles.Count; i++) {
@@ -135,10 +135,10 @@ public class SceneEnding : MonoBehaviour
         if (allCollected) {
             switch (Globals.currentStageIndex) {
                 case 0:
-                    PersistentSingleton<DataManager>.Instance.UnlockAchievement("workaholic");
+                    DataManager.Instance.UnlockAchievement("workaholic");
                     break;
                 case 1:
-                    PersistentSingleton<DataManager>.Instance.UnlockAchievement("thutmose");
+                    DataManager.Instance.UnlockAchievement("thutmose");
                     break;
             }
         }
@@ -147,10 +147,10 @@ public class SceneEnding : MonoBehaviour
         if (Globals.isStageStartedAtBeginning && Globals.numDeath < 10) {
             switch (Globals.currentStageIndex) {
                 case 0:
-                    PersistentSingleton<DataManager>.Instance.UnlockAchievement("employeeofthemonth");
+                    DataManager.Instance.UnlockAchievement("employeeofthemonth");
                     break;
                 case 1:
-                    PersistentSingleton<DataManager>.Instance.UnlockAchievement("isis");
+                    DataManager.Instance.UnlockAchievement("isis");
                     break;
             }
         }
@@ -165,7 +165,7 @@ public class SceneEnding : MonoBehaviour
         }
         
         // Saves unlocks and best time before any animation, so leaving the scene early keeps them.
-        PersistentSingleton<DataManager>.Instance.SaveData();
+        DataManager.Instance.SaveData();
 
         StartCoroutine(StartCo());
 	}
@@ -282,7 +282,7 @@ public class SceneEnding : MonoBehaviour
         if (isApproved) {
             // Advances to the next stage only if one exists; on the last stage the index stays
             // put.
-            if (Globals.currentStageIndex + 1 <= PersistentSingleton<DataManager>.Instance.stages.Count - 1) {
+            if (Globals.currentStageIndex + 1 <= DataManager.Instance.stages.Count - 1) {
                 Globals.currentStageIndex += 1;
             }
             UnityEngine.SceneManagement.SceneManager.LoadScene("SceneMap");

@@ -33,7 +33,7 @@ public class SceneLoading : MonoBehaviour
         Debug.Log("Next " + Globals.nextSceneName);
         yield return new WaitForSeconds(0.2f);
         // Saves after the 0.2s fade so the save runs behind an already revealed screen.
-        PersistentSingleton<DataManager>.Instance.SaveData();
+        DataManager.Instance.SaveData();
         AsyncOperation async = SceneManager.LoadSceneAsync(Globals.nextSceneName);
         yield return async;
     }

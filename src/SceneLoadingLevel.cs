@@ -29,7 +29,7 @@ public class SceneLoadingLevel : MonoBehaviour
         yield return new WaitForSeconds(delay);
         textLoading.SetActive(true);
         yield return new WaitForSeconds(1);
-        PersistentSingleton<DataManager>.Instance.SaveData();
+        DataManager.Instance.SaveData();
         Debug.Log("Load Level " + Globals.nextSceneName);
         AsyncOperation async = SceneManager.LoadSceneAsync(Globals.nextSceneName);
         yield return async;

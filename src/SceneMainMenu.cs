@@ -33,7 +33,7 @@ public class SceneMainMenu : MonoBehaviour
         popupInfo.SetActive(false);
         popupInfoReset.SetActive(false);
         
-        if (!PersistentSingleton<DataManager>.Instance.HasSaveData()) {
+        if (!DataManager.Instance.HasSaveData()) {
             // Without save data the first entry, presumably Continue, is removed.
             menuSelector.RemoveMenuAt(0);
         }
@@ -172,7 +172,7 @@ public class SceneMainMenu : MonoBehaviour
     public void MenuContinueSelected()
     {
         // LoadData returning false shows the data-error popup instead of entering the map.
-        bool isLoaded = PersistentSingleton<DataManager>.Instance.LoadData();
+        bool isLoaded = DataManager.Instance.LoadData();
         Debug.Log(isLoaded);
         if (isLoaded) {
             SceneManager.LoadScene("SceneMap");
@@ -185,7 +185,7 @@ public class SceneMainMenu : MonoBehaviour
         // Ignored while the info popup is visible; with save data the player must confirm the
         // reset first.
         if (!popupInfo.activeSelf) {
-            if (PersistentSingleton<DataManager>.Instance.HasSaveData()) {
+            if (DataManager.Instance.HasSaveData()) {
                 ShowInfoReset();
             } else {
                 ShowInfo();
@@ -209,7 +209,7 @@ public class SceneMainMenu : MonoBehaviour
     {
         Globals.numDeath = 0;
         Globals.gameTimer = 0;
-        PersistentSingleton<DataManager>.Instance.ResetData();
+        DataManager.Instance.ResetData();
         SceneManager.LoadScene("SceneMap");
     }
 }

@@ -20,7 +20,7 @@ public class SceneMap : MonoBehaviour {
     /// and shows it, pausing the map.
     /// </summary>
     public void Stage_Selected(SceneMapStage stage) {
-        DataManager dataManager = PersistentSingleton<DataManager>.Instance;
+        DataManager dataManager = DataManager.Instance;
         int stageIndex = dataManager.stages.IndexOf(stage.stageData);
 
         RIPGUIManager.Instance.screenSelectLevel.SetStage(stageIndex, dataManager.GetStageMaxLevelIndex(stageIndex));
@@ -32,7 +32,7 @@ public class SceneMap : MonoBehaviour {
     /// new run (time and deaths zeroed), and the level's scene loads through the loading scene.
     /// </summary>
     public void ScreenSelectLevel_Level_Selected(int stageIndex, int levelIndex) {
-        LevelData levelData = PersistentSingleton<DataManager>.Instance.stages[stageIndex].levels[levelIndex];
+        LevelData levelData = DataManager.Instance.stages[stageIndex].levels[levelIndex];
 
         Globals.currentStageIndex = stageIndex;
         Globals.currentLevelIndex = levelIndex;

@@ -33,7 +33,7 @@ public class ScreenPause : RIPGUI
             if (CrossPlatformInputManager.GetButtonDown("Pause"))
             {
                 // Pause button also closes the menu, so the same button both pauses and unpauses.
-                PersistentSingleton<GameManager>.Instance.UnPause();
+                GameManager.Instance.UnPause();
             }
             
         }
@@ -41,7 +41,7 @@ public class ScreenPause : RIPGUI
 
     public void MenuResumeSelected()
     {
-        PersistentSingleton<GameManager>.Instance.UnPause();
+        GameManager.Instance.UnPause();
     }
 
 	IEnumerator MenuResumeSelectedCo()
@@ -50,7 +50,7 @@ public class ScreenPause : RIPGUI
 
         yield return new WaitForSeconds(0.01f);
         Debug.Log("MenuResumeSelectedCo 2");
-        PersistentSingleton<GameManager>.Instance.UnPause();
+        GameManager.Instance.UnPause();
 
         yield return 0;
 	}
@@ -62,7 +62,7 @@ public class ScreenPause : RIPGUI
     public void MenuExitSelected()
     {
 
-		PersistentSingleton<GameManager>.Instance.UnPause();
+		GameManager.Instance.UnPause();
 
         Globals.nextSceneName = "SceneMap";
         UnityEngine.SceneManagement.SceneManager.LoadScene("SceneLoading");
